@@ -1,0 +1,10 @@
+using UnityEngine;
+
+//■===================○ 　デバッグ　○===================■
+namespace MyLibrary{
+	/// <summary>
+	/// Empty component with no fields or methods.
+	/// </summary>
+	public class MyDebug : MonoBehaviour {
+	}
+}
