@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using CachAdvanced;
 
-using AOD;
 
 public class CharaAlbumManager : MonoBehaviour
 {

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System;
 
 public class CharaDataManager : MonoBehaviour {
+	public enum CHARACTER { TORIKO = 10 }	//立ち絵アニメのフレームレート
 	int iMoodDesreseTime = 1;
 	int iManpukuDesreseTime = 1;
 	int iExclusionStart = 23;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using MyLibrary;
-using MyLibrary.MyDataType;
+using static MyLibrary.MyDataType;
 using MyLibrary_CSVLoad;
 using UnityEngine.Analytics;
 using System.Collections.Generic;

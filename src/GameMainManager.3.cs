@@ -6,7 +6,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using MyLibrary;
 using MyLibrary_CSVLoad;
-using Stores;
 using UnityEngine.SceneManagement;
 
 public partial class GameMainManager : GameMainPropertyManager {

@@ -3,10 +3,9 @@ using System.Collections;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using OnlineMaintenance;
 using MyLibrary;
+using MyLibrary_CSVLoad.StringExtensions;
 
-using Stores;
 using UnityEngine.Purchasing;
 using UnityEngine.Analytics;
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
 using System.Collections.Generic;
-using Purchasing;
 using LitJson;
 using Amazon.CognitoIdentity;
 using Amazon.CognitoSync.SyncManager;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Text.RegularExpressions;
 using MyLibrary;
-using MyLibrary.MyDataType;
+using static MyLibrary.MyDataType;
 using MyLibrary_CSVLoad;
 using SceneScript;
 using UnityEngine.SceneManagement;

@@ -563,10 +563,31 @@ namespace MyLibrary{
 				
 		//テキストデータの管理
 		public enum TextKind{
-			/// <summary>
-			/// Only one text kind is defined so far.
-			/// </summary>
 			Event	,	// 文章・吹き出し
+			Nomal	,	// 通常
+			BonusStage	// ボーナスステージ
+		}
+		
+		//キャラのセーブ枠
+		public enum EnumCharaType{
+			Greepa = 1		// 最初のキャラ (iNowChara の初期値)
+		}
+		
+		//キャラパラメータの時刻キー (名前をキーとして使う)
+		public enum EnumBornTimeParam{
+			maDec, moDec, PlayTime, ShitStressTime, ManpukuZero, MoodZero
+		}
+		
+		//InteriorManager.goInterior の添字 (チュートリアル中は隠す枠)
+		public enum EnumInterior{
+			AMS = 2,
+			BeamItem1 = 3
+		}
+		
+		//tutorial.csv の列
+		public enum EnumTutorial{
+			Title = 0,
+			Description = 1
 		}
 		#endregion
 		

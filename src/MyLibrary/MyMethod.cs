@@ -135,6 +135,10 @@ namespace MyLibrary{
 			// Keeps the child's current local position but resets its scale to one.
 			setParrentExec(ref goChild,ref goParrent,Vector3.one,goChild.transform.localPosition,strAdjustType);
 		}
+		public enum ChildDepthType { Under, None }
+		public static void setParrent(ref GameObject goChild,ref GameObject goParrent,Vector3 v3Scale,Vector3 v3Pos,ChildDepthType adjustType){
+			setParrent(ref goChild,ref goParrent,v3Scale,v3Pos,adjustType.ToString());
+		}
 		//■================================================================●GameObjectをInstanceして親子関係にセット(リスト群用)
 		public static void setParrent(ref List<MyDataType.ObjFoodType> refList,ref GameObject goParrent
 									,Vector3 v3Scale,Vector3 v3Pos
