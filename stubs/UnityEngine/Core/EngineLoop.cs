@@ -39,6 +39,13 @@ namespace UnityEngine {
 
 		public static void LoadScene(string name) { pendingScene = name; }
 
+		/// <summary>Activates the objects of a scene together, as a scene load does: each can find the others from its Awake.</summary>
+		public static void ActivateTogether(IEnumerable<GameObject> scene) {
+			var list = new List<GameObject>(scene);
+			foreach (GameObject go in list) go.activeSelfField = true;
+			foreach (GameObject go in list) Activate(go);
+		}
+
 		/// <summary>Runs one frame.</summary>
 		public static void Step() {
 			Time.frameCount++;

@@ -158,7 +158,7 @@ namespace UnityEngine {
 		public static void FillSerializedFields(Component owner) {
 			for (Type t = owner.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
 					if (f.GetValue(owner) != null) continue;
 					Type ft = f.FieldType;
 					if (ft == typeof(GameObject)) f.SetValue(owner, Child(owner, f.Name));
