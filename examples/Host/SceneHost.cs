@@ -37,6 +37,7 @@ public static class SceneHost {
 			("AudioManager", "Untagged", new[] { typeof(AudioManager) }),
 			("TimeManager", "Untagged", new[] { typeof(TimeManager) }),
 			("SocialManager", "Untagged", new[] { typeof(SocialManager) }),
+			("AdsManager", "Untagged", new[] { typeof(AdsManager), typeof(AdsWWW) }),
 		} },
 		{ "MiniGame", new[] {
 			("MiniGameMng", "MiniGameMng", new[] { typeof(MiniGameManager) }),

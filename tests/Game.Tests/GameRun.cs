@@ -20,6 +20,28 @@ static class GameRun {
 		SceneHost.Start(save, Path.Combine(Root, "Resources"), assetServer ?? Path.Combine(Root, "AssetServer"));
 	}
 
+	/// <summary>A save past the opening and the tutorial: the first run's save, marked so through the game's own data
+	/// classes, then MainScene loaded again from it and the title tapped.</summary>
+	public static string StartPastTutorial() {
+		string save = NewSaveFolder();
+		Start(save);
+		StepUntil(() => EngineLoop.ActiveScene == "OpScene");
+		UserDataManager.Data.setUserDataMulti(new[] { "iOpEnd", "iTutorialEnd", "iTutorialStep" }, new[] { "1", "1", "14" });
+		CharaDataManager.Data.updateCharaParam(1, "Name", "ハム");
+		Start(save);
+		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
+		StepUntil(() => game.getReady());
+		Tap("tapTitle");
+		Steps(1f);
+		return save;
+	}
+
+	/// <summary>A tap on a button whose BtnMng targets the Manager object: the message and its arguments, as BtnMng sends them.</summary>
+	public static void Tap(string func, params string[] args) {
+		GameObject manager = GameObject.FindGameObjectWithTag("Manager");
+		if (args.Length > 0) manager.SendMessage(func, args); else manager.SendMessage(func);
+	}
+
 	/// <summary>Steps the loop until the condition holds or the game time runs out.</summary>
 	public static bool StepUntil(Func<bool> done, float seconds = 30f) {
 		float end = Time.time + seconds;
