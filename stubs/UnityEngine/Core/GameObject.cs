@@ -60,7 +60,7 @@ namespace UnityEngine {
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
 			Component c = AttachComponent(type);
-			if (isPlaceholder) Placeholder.FillSerializedFields(c);
+			if (isPlaceholder) Placeholder.FillSerializedFields(c, true);
 			if (activeInHierarchy) EngineLoop.Awaken(c);
 			return c;
 		}
@@ -155,12 +155,14 @@ namespace UnityEngine {
 
 	/// <summary>What a scene or a prefab would have set: serialized GameObject and component fields still null get blank placeholders.</summary>
 	public static class Placeholder {
-		public static void FillSerializedFields(Component owner) {
+		/// <param name="blank">The component is on a blank placeholder: its string arrays, which the prefab would have sized, get a few blank entries.</param>
+		public static void FillSerializedFields(Component owner, bool blank = false) {
 			for (Type t = owner.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-					if (f.GetValue(owner) != null) continue;
 					Type ft = f.FieldType;
+					if (blank && ft == typeof(string[]) && (f.GetValue(owner) == null || ((string[])f.GetValue(owner)).Length == 0)) f.SetValue(owner, new[] { "", "", "", "" });
+					if (f.GetValue(owner) != null) continue;
 					if (ft == typeof(GameObject)) f.SetValue(owner, Child(owner, f.Name));
 					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(owner, Child(owner, f.Name).GetComponent(ft));
 				}
