@@ -711,7 +711,7 @@ public class GachaManager : MonoBehaviour {
 	//他のパネルに遷移する場合
 	void backToMain(){
 		gcGame.destroyCommonText ();
-		gcGame.controlGachaMain (new string[]{ "0" });
+		StartCoroutine(gcGame.controlGachaMain (new string[]{ "0" }));
 	}
 
 	//ショップ画面に遷移

@@ -41,7 +41,7 @@ namespace CompleteProject {
 		};
 		private const int iCoinNum = 5;		// 先頭のコイン商品の数
 
-		private string strShopM = "ShopMain";	// 結果を返すショップのオブジェクト名
+		private const string strShopMKey = "strObjName";	// 結果を返すショップのオブジェクト名（PlayerPrefs。購入後に直接書く呼び出し元もある）
 
 		void Awake() {
 			if (_instance != null && _instance != this) {
@@ -87,7 +87,8 @@ namespace CompleteProject {
 		}
 
 		public void setShopM(string strName) {
-			strShopM = strName;
+			PlayerPrefs.SetString(strShopMKey, strName);
+			PlayerPrefs.Save();
 		}
 
 		public void BuyProductID(string productId) {
@@ -129,7 +130,7 @@ namespace CompleteProject {
 				return PurchaseProcessingResult.Complete;
 			}
 			Debug.Log(string.Format("ProcessPurchase: PASS. Product: '{0}'", strID));
-			ShopManager sm = GameObject.Find(strShopM).GetComponent<ShopManager>();
+			ShopManager sm = GameObject.Find(PlayerPrefs.GetString(strShopMKey)).GetComponent<ShopManager>();
 			if (iNo < iCoinNum) {
 				sm.buyCoin(iNo);
 			} else {
@@ -154,7 +155,7 @@ namespace CompleteProject {
 		/// 購入失敗をショップに伝える。購入中に縮めていたショップを戻し、メッセージを出す。
 		/// </summary>
 		private void purchaseFailed(PurchaseFailureReason failureReason) {
-			GameObject goShop = GameObject.Find(strShopM);
+			GameObject goShop = GameObject.Find(PlayerPrefs.GetString(strShopMKey));
 			if (goShop != null) {
 				goShop.transform.localScale = Vector3.one;
 			}

@@ -33,6 +33,9 @@ namespace UnityEngine {
 		/// <summary>The Resources folder; the host or a test sets it.</summary>
 		public static string Folder = "Resources";
 
+		/// <summary>What a prefab holds that a blank placeholder cannot guess (tags, the game's own components), by path; the host fills it and each copy that Instantiate makes of the prefab gets it.</summary>
+		public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
+
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -47,7 +50,9 @@ namespace UnityEngine {
 				}
 				if (systemTypeInstance == typeof(TextAsset)) return null;
 			}
-			return Placeholder(loaded, path, Path.GetFileName(path), systemTypeInstance);
+			Object o = Placeholder(loaded, path, Path.GetFileName(path), systemTypeInstance);
+			if (o is GameObject go && Prefabs.TryGetValue(path, out Action<GameObject> fill)) go.fillCopy = fill;
+			return o;
 		}
 
 		/// <summary>The same blank asset for the same key while it lives: a GameObject (also for a plain Object), a component on one, or an instance of the type.</summary>
@@ -55,9 +60,12 @@ namespace UnityEngine {
 			key = type.FullName + ":" + key;
 			Object o;
 			if (cache.TryGetValue(key, out o) && o) return o;
-			if (type == typeof(Object) || type == typeof(GameObject)) o = GameObject.CreatePlaceholder(name);
-			else if (typeof(Component).IsAssignableFrom(type)) o = GameObject.CreatePlaceholder(name).GetComponent(type);
-			else {
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+				// An asset is not in the scene: Find does not see it and its components do not run.
+				GameObject go = GameObject.CreatePlaceholder(name);
+				go.isAsset = true;
+				o = typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : go;
+			} else {
 				o = (Object)Activator.CreateInstance(type, true);
 				o.name = name;
 			}

@@ -17,6 +17,7 @@ static class GameRun {
 
 	/// <summary>Loads MainScene through the host code, with the repo's asset server unless another is given.</summary>
 	public static void Start(string save, string assetServer = null) {
+		GameMainPropertyManager.bTitleShow = false;	// a launch starts with the game's statics fresh
 		SceneHost.Start(save, Path.Combine(Root, "Resources"), assetServer ?? Path.Combine(Root, "AssetServer"));
 	}
 
@@ -36,11 +37,24 @@ static class GameRun {
 		return save;
 	}
 
+	/// <summary>The next launch: MainScene loaded again from the save and the title tapped.</summary>
+	public static GameMainManager Reopen(string save) {
+		Start(save);
+		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
+		StepUntil(() => game.getReady());
+		Tap("tapTitle");
+		Steps(1f);
+		return game;
+	}
+
 	/// <summary>A tap on a button whose BtnMng targets the Manager object: the message and its arguments, as BtnMng sends them.</summary>
 	public static void Tap(string func, params string[] args) {
 		GameObject manager = GameObject.FindGameObjectWithTag("Manager");
 		if (args.Length > 0) manager.SendMessage(func, args); else manager.SendMessage(func);
 	}
+
+	/// <summary>A tap on a button object: its BtnMng's OnClick sends strFuncName (with strArrArg) to the target it names.</summary>
+	public static void TapButton(GameObject button) { button.SendMessage("OnClick"); }
 
 	/// <summary>Steps the loop until the condition holds or the game time runs out.</summary>
 	public static bool StepUntil(Func<bool> done, float seconds = 30f) {

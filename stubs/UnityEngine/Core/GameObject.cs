@@ -9,6 +9,8 @@ namespace UnityEngine {
 		internal bool activeSelfField = true;
 		internal bool keepOnLoad;
 		internal bool isPlaceholder;
+		internal bool isAsset;
+		internal Action<GameObject> fillCopy;
 		Transform _transform;
 
 		public string tag = "Untagged";
@@ -37,7 +39,7 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy {
-			get { return !destroyed && activeSelfField && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
+			get { return !destroyed && !isAsset && activeSelfField && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value) {

@@ -73,6 +73,7 @@ namespace UnityEngine {
 			root.name = src.name + "(Clone)";
 			foreach (var pair in map)
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
+			if (src.fillCopy != null) src.fillCopy(root);
 			if (parent != null) root.transform.SetParent(parent, false);
 			root.transform.localPosition = src.transform.localPosition;
 			root.transform.localRotation = src.transform.localRotation;
