@@ -87,7 +87,7 @@ public class EvolutionManager : LadyTalkManager
 	private bool bComp;
 
 	private bool bDeadPlay = false;
-	private int iBabyDeadTime = 47;
+	public int iBabyDeadTime = 47;
 	[NonSerialized]
 	public int iDeadTime = 120;
 	[NonSerialized]
@@ -2249,6 +2249,7 @@ public class EvolutionManager : LadyTalkManager
 	}
 	private void allSync()
 	{
+		SyncExecMng.instance.StartCoroutine("goAllSync");
 	}
 	#endregion
 

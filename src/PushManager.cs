@@ -77,9 +77,23 @@ public class PushManager : MonoBehaviour {
 		}
 	}
 	public void babyTimeDeadPush(int iCharaNo){
+		if(getPush()){
+			// 赤ちゃんのまま iBabyDeadTime 時間たつと死んでしまう。進化すると "evol" と一緒に取り消される。
+			DateTime deadTime = DateTime.FromBinary(long.Parse(CharaDataManager.Data.getCharaParam(iCharaNo)["PlayTime"])) + new TimeSpan(GetComponent<EvolutionManager>().iBabyDeadTime, 0, 0);
+			chkPushTime (ref deadTime);
+			felloComponent.ScheduleLocalNotification("げんきがないみたい…", deadTime, "evol" + iCharaNo);
+		}
 	}
 
 	public void stressPush(int iCharaNo){
+		if(getPush()){
+			// うんちのストレスが iUsePushStress に届く時刻 (1時間に1ずつ増える)
+			string strNo = CharaDataManager.Data.getCharaParam(iCharaNo)["No"];
+			iUsePushStress = (strNo == "C3_2" || strNo == "C3_5") ? iPushStress_C : iPushStress;
+			DateTime stressTime = gcNT.Date + new TimeSpan(iUsePushStress - int.Parse(CharaDataManager.Data.getCharaParam(iCharaNo)["iStress"]), 0, 0);
+			chkPushTime (ref stressTime);
+			felloComponent.ScheduleLocalNotification("うんちがたまってるよ！", stressTime, "Stress" + iCharaNo);
+		}
 	}
 
 	public void cancelLocalPush(string label){

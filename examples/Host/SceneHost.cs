@@ -22,7 +22,7 @@ public static class SceneHost {
 
 	// The components that the game's code fetches from the object tagged "Manager", scene by scene.
 	static readonly Dictionary<string, Type[]> Managers = new Dictionary<string, Type[]> {
-		{ "MainScene", new[] { typeof(GameMainManager), typeof(NtpTimeManager), typeof(UserDataManager), typeof(CharaDataManager), typeof(AssetBundleDownlader), typeof(TextChange), typeof(PushManager), typeof(EvolutionManager), typeof(InteriorManager), typeof(CharaAlbumManager) } },
+		{ "MainScene", new[] { typeof(GameMainManager), typeof(NtpTimeManager), typeof(UserDataManager), typeof(CharaDataManager), typeof(AssetBundleDownlader), typeof(TextChange), typeof(PushManager), typeof(EvolutionManager), typeof(InteriorManager), typeof(CharaAlbumManager), typeof(EventManager) } },
 		{ "OpScene", new[] { typeof(GameMainManager), typeof(NtpTimeManager), typeof(UserDataManager), typeof(CharaDataManager), typeof(AssetBundleDownlader), typeof(TextChange), typeof(PushManager), typeof(OpManager) } },
 		{ "EventScene", new[] { typeof(GameMainManager), typeof(NtpTimeManager), typeof(UserDataManager), typeof(CharaDataManager), typeof(AssetBundleDownlader), typeof(TextChange), typeof(PushManager), typeof(EventManager) } },
 		{ "MiniGame", new[] { typeof(GameMainManager), typeof(NtpTimeManager), typeof(UserDataManager), typeof(CharaDataManager), typeof(AssetBundleDownlader), typeof(TextChange), typeof(PushManager) } },
@@ -56,6 +56,8 @@ public static class SceneHost {
 		{ "Record/RecordMain", new[] { ("PageBg/BookPageTitle", "BookPageTitle", new Type[0]), ("PageBg/BookPageComp", "BookPageComp", new Type[0]) } },
 		{ "Record/EventRecord", new[] { ("", "EventRecord", new[] { typeof(EventRecordManager) }) } },
 		{ "Record/AlbumMain", new[] { ("", "Untagged", new[] { typeof(AlbumManager) }) } },
+		{ "Record/Line", new[] { ("Thumbnail1", "Untagged", new Type[0]), ("Thumbnail2", "Untagged", new Type[0]), ("Thumbnail3", "Untagged", new Type[0]) } },
+		{ "Record/AlbumLine1", new[] { ("Thumbnail1", "Untagged", new Type[0]), ("Thumbnail2", "Untagged", new Type[0]) } },
 		{ "Gacha/GachaMain", new[] { ("", "Untagged", new[] { typeof(GachaManager) }), ("GachaBody/Balls/1", "GachaBall", new Type[0]), ("GachaBody/Balls/2", "GachaBall", new Type[0]), ("GachaBody/Balls/3", "GachaBall", new Type[0]) } },
 		{ "Common/DataInheritingMain", new[] { ("", "Untagged", new[] { typeof(InheritingManager) }) } },
 		{ "Chara/FoodCollider", new[] { ("", "FoodCollier", new Type[0]) } },
@@ -81,6 +83,8 @@ public static class SceneHost {
 		};
 		// The pet prefabs hold their CharaCtrl switched off: the game switches it on where the pet is to move by itself.
 		foreach (string no in Pets) Resources.Prefabs["Chara/Chara" + no] = copy => copy.AddComponent<CharaCtrl>().enabled = false;
+		// The opening case holds six opening pets, Ham1 to Ham6 (CharaCtrl.isOp).
+		Resources.Prefabs["Op/Case"] = copy => { for (int i = 1; i <= 6; i++) copy.transform.Find("Ham" + i).gameObject.AddComponent<CharaCtrl>().isOp = true; };
 		EngineLoop.SceneLoaded = Fill;
 		EngineLoop.LoadScene("MainScene");
 		EngineLoop.Step();
@@ -126,6 +130,8 @@ public static class SceneHost {
 		manager.GetComponent<GameMainManager>().aur = kept != null ? kept.AdfuriMovie : ads.AdfuriMovie;
 		SocialManager social = objects.Find(o => o.name == "SocialManager").GetComponent<SocialManager>();
 		social.Android_URL = social.iOS_URL = social.email = "";
+		// MainScene's EventManager only replays walks from the event record.
+		manager.GetComponent<EventManager>().fromRecord = true;
 		// MainScene's TextChange leaves its text box unset: Start builds it from Record/UnderBg (with the name plate).
 		TextChange text = manager.GetComponent<TextChange>();
 		text.goUnderBg = text.goTextBg = text.goText = text.goEndMark = null;

@@ -13,9 +13,7 @@ public class FelloPush : MonoBehaviour {
 
 	public List<LocalNotification> notifications = new List<LocalNotification>();
 
-	// A label scheduled again replaces its earlier notification.
 	public void ScheduleLocalNotification(string message, DateTime date, string label) {
-		CancelLocalNotification(label);
 		LocalNotification n = new LocalNotification();
 		n.message = message;
 		n.date = date;

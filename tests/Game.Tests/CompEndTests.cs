@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 public class CompEndTests {
-	/// <summary>A save past the tutorial with every character in the book and the given completion flags, loaded again and the title tapped.</summary>
+	/// <summary>A save past the tutorial with every character in the book and the given completion flags, loaded again past the title.</summary>
 	static string StartCompleted(string comp, string compEDRet) {
 		string save = GameRun.StartPastTutorial();
 		for (int i = 0; i < 24; i++) UserDataManager.Data.setBookDataArr(i, true);
@@ -15,7 +15,8 @@ public class CompEndTests {
 		GameRun.Start(save);
 		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
 		GameRun.StepUntil(() => game.getReady());
-		GameRun.Tap("tapTitle");
+		// Once the title has been shown, a later load of the main scene goes past it by itself.
+		if (!game.getTitleShow()) GameRun.Tap("tapTitle");
 		GameRun.Steps(2f);
 	}
 
@@ -27,10 +28,10 @@ public class CompEndTests {
 		CompEndManager end = GameObject.FindGameObjectWithTag("Manager").GetComponent<CompEndManager>();
 		Assert.True(GameRun.StepUntil(() => {
 			if (TextChange.Instance.goTextBg.GetComponent<BtnMng>().strFuncName == "preManageTalk") GameRun.TapButton(TextChange.Instance.goTextBg);
-			return end.goExitCollider.activeSelf;
+			return UserDataManager.Data.getUserData("iComp") == 1;
 		}, 120f));
+		GameRun.Steps(2.5f);
 		Assert.Equal("ありがとう！", end.goEndRoll.transform.Find("Credit2").GetComponent<UILabel>().text);
-		Assert.Equal(1, UserDataManager.Data.getUserData("iComp"));
 		GameRun.Tap("goMainScene");
 		Assert.True(GameRun.StepUntil(() => EngineLoop.ActiveScene == "MainScene"));
 		GameRun.NoErrors();

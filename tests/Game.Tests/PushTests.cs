@@ -27,7 +27,8 @@ public class PushTests {
 		Assert.Equal("おなかすいたよ！", hungry.message);
 		Assert.InRange(hungry.date, DateTime.Now.AddHours(hours).AddMinutes(-1), DateTime.Now.AddHours(hours));
 		DateTime evol = DateTime.Parse(CharaDataManager.Data.getCharaParam(1)["evol"]);
-		Assert.Equal(evol.Hour <= 8 ? evol.Date.AddHours(8) : evol, fello.notifications.Single(n => n.label == "evol1").date);
+		DateTime babyDead = DateTime.FromBinary(long.Parse(CharaDataManager.Data.getCharaParam(1)["PlayTime"])).AddHours(47);
+		Assert.Equal(new[] { evol, babyDead }.Select(d => d.Hour <= 8 ? d.Date.AddHours(8) : d), fello.notifications.Where(n => n.label == "evol1").Select(n => n.date));
 		GameRun.Tap("controlSetting", "1");
 		GameRun.Steps(1f);
 		GameRun.Tap("changePush");

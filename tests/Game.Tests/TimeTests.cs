@@ -68,4 +68,18 @@ public class TimeTests {
 		Assert.Equal("CharaA2_1(Clone)", game.goChara.name);
 		GameRun.NoErrors();
 	}
+
+	[Fact]
+	public void TheLifespanEndLeadsToTheGoodbye() {
+		string save = GameRun.StartPastTutorial();
+		CharaDataManager.Data.updateCharaParamMulti(1, new[] { "No", "iEvol", "start" }, new[] { "A3_1", "2", HoursAgo(121) });
+		GameMainManager game = GameRun.Reopen(save);
+		Assert.True(game.GetComponent<EvolutionManager>().getDie());
+		Assert.Null(game.goChara);
+
+		// The last breaths, then the sister's goodbye talk.
+		BtnMng textBox = TextChange.Instance.goTextBg.GetComponent<BtnMng>();
+		Assert.True(GameRun.StepUntil(() => textBox.strFuncName == "preManageTalkED" && TextChange.Instance.uilTextObj.text.Length > 0, 40f));
+		GameRun.NoErrors();
+	}
 }
