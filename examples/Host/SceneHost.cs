@@ -71,6 +71,7 @@ public static class SceneHost {
 	public static void Start(string saveFolder, string resourcesFolder, string assetServer) {
 		EngineLoop.Reset();
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);
+		Application.temporaryCachePath = Path.Combine(Application.persistentDataPath, "cache");
 		Resources.Folder = Path.GetFullPath(resourcesFolder);
 		AssetServer = Path.GetFullPath(assetServer);
 		AdsSettings = Path.Combine(Path.GetDirectoryName(Resources.Folder), "AdsSettings");

@@ -18,6 +18,7 @@ static class GameRun {
 	/// <summary>Loads MainScene through the host code, with the repo's asset server unless another is given.</summary>
 	public static void Start(string save, string assetServer = null) {
 		GameMainPropertyManager.bTitleShow = false;	// a launch starts with the game's statics fresh
+		UnityEngine.Random.InitState(1);	// runs repeat exactly
 		SceneHost.Start(save, Path.Combine(Root, "Resources"), assetServer ?? Path.Combine(Root, "AssetServer"));
 	}
 
@@ -29,11 +30,7 @@ static class GameRun {
 		StepUntil(() => EngineLoop.ActiveScene == "OpScene");
 		UserDataManager.Data.setUserDataMulti(new[] { "iOpEnd", "iTutorialEnd", "iTutorialStep" }, new[] { "1", "1", "14" });
 		CharaDataManager.Data.updateCharaParam(1, "Name", "ハム");
-		Start(save);
-		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
-		StepUntil(() => game.getReady());
-		Tap("tapTitle");
-		Steps(1f);
+		Reopen(save);
 		return save;
 	}
 
@@ -41,7 +38,7 @@ static class GameRun {
 	public static GameMainManager Reopen(string save) {
 		Start(save);
 		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
-		StepUntil(() => game.getReady());
+		StepUntil(() => GameObject.Find("Title(Clone)") != null);
 		Tap("tapTitle");
 		Steps(1f);
 		return game;
