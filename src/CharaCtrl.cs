@@ -276,8 +276,6 @@ public class CharaCtrl : MonoBehaviour {
 				yield break;
 			}
 			limitYPos = gcGame.goTop.transform.localPosition.y;
-			// Scenes without a room (opening, walk event, mini game) have no InteriorManager: the wander loop stays off there.
-			if(!im) yield break;
 			while(!im.getReady()){
 				yield return 0;
 			}
