@@ -11,49 +11,39 @@ public abstract class UITweener : MonoBehaviour {
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool mStarted;
-	float mStartTime;
-	float mDuration;
-	float mAmountPerDelta = 1000f;
-	float mFactor;
+	// How far the tween is from its start value (0) to its end value (1), which way it runs, and when its delay ends.
+	float progress;
+	bool forward = true;
+	bool waiting = true;
+	float beginAt;
 
-	float amountPerDelta {
-		get {
-			if (duration == 0f) return 1000f;
-			if (mDuration != duration) {
-				mDuration = duration;
-				mAmountPerDelta = Mathf.Abs(1f / duration) * (mAmountPerDelta < 0f ? -1f : 1f);
-			}
-			return mAmountPerDelta;
+	void Start() { Advance(); }
+	void Update() { Advance(); }
+	void OnDisable() { waiting = true; }
+
+	void Advance() {
+		float step = Time.deltaTime;
+		if (waiting) {
+			waiting = false;
+			beginAt = Time.time + delay;
+			step = 0f;
 		}
-	}
-
-	void Start() { DoUpdate(); }
-	void Update() { DoUpdate(); }
-	void OnDisable() { mStarted = false; }
-
-	void DoUpdate() {
-		float delta = Time.deltaTime;
-		if (!mStarted) {
-			delta = 0f;
-			mStarted = true;
-			mStartTime = Time.time + delay;
-		}
-		if (Time.time < mStartTime) return;
-
-		mFactor += duration == 0f ? 1f : amountPerDelta * delta;
-		if (style == Style.Loop && mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f)) {
-			mFactor = Mathf.Clamp01(mFactor);
-			OnUpdate(mFactor, true);
+		if (Time.time < beginAt) return;
+		progress += (duration <= 0f ? 1f : step / duration) * (forward ? 1f : -1f);
+		if (style == Style.Loop) {
+			progress -= Mathf.Floor(progress);
+			OnUpdate(progress, false);
+		} else if (duration > 0f && (forward ? progress < 1f : progress > 0f)) {
+			OnUpdate(progress, false);
+		} else {
+			progress = Mathf.Clamp01(progress);
+			OnUpdate(progress, true);
 			enabled = false;
+			// Handlers run once; those they do not remove stay for the next run.
 			List<EventDelegate> finished = onFinished;
 			onFinished = new List<EventDelegate>();
 			EventDelegate.Execute(finished);
 			foreach (EventDelegate del in finished) if (!onFinished.Contains(del)) onFinished.Add(del);
-		} else {
-			OnUpdate(mFactor, false);
 		}
 	}
 
@@ -61,19 +51,19 @@ public abstract class UITweener : MonoBehaviour {
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 
-	void Play(bool forward) {
-		mAmountPerDelta = Mathf.Abs(amountPerDelta) * (forward ? 1f : -1f);
+	void Play(bool toEnd) {
+		forward = toEnd;
 		if (!enabled) {
 			enabled = true;
-			mStarted = false;
+			waiting = true;
 		}
-		DoUpdate();
+		Advance();
 	}
 
 	public void ResetToBeginning() {
-		mStarted = false;
-		mFactor = amountPerDelta < 0f ? 1f : 0f;
-		OnUpdate(mFactor, false);
+		waiting = true;
+		progress = forward ? 0f : 1f;
+		OnUpdate(progress, false);
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
@@ -81,10 +71,10 @@ public abstract class UITweener : MonoBehaviour {
 	protected static T Begin<T>(GameObject go, float duration) where T : UITweener {
 		T comp = go.GetComponent<T>();
 		if (comp == null) comp = go.AddComponent<T>();
-		comp.mStarted = false;
+		comp.waiting = true;
 		comp.duration = duration;
-		comp.mFactor = 0f;
-		comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
+		comp.progress = 0f;
+		comp.forward = true;
 		comp.style = Style.Once;
 		comp.enabled = true;
 		return comp;
