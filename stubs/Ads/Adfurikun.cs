@@ -89,8 +89,6 @@ public class AdfurikunUtility : MonoBehaviour {
 	public int intersShownCount;
 	public bool intersShown;
 
-	private GameObject intersTarget;
-	private int intersSpotIndex;
 
 	public void setBannerID(string androidAppID, string iOSAppID) {
 		bannerAppIDAndroid = androidAppID;
@@ -114,22 +112,8 @@ public class AdfurikunUtility : MonoBehaviour {
 		bannerShown = false;
 	}
 
-	// target gets AdfurikunIntersAdClose when the interstitial is closed.
 	public void showIntersAd(GameObject target, int spotIndex) {
 		intersShown = true;
 		intersShownCount++;
-		intersTarget = target;
-		intersSpotIndex = spotIndex;
-	}
-
-	// For tests: the player closes the interstitial.
-	public void closeIntersAd() {
-		if (!intersShown) {
-			return;
-		}
-		intersShown = false;
-		if (intersTarget != null) {
-			intersTarget.SendMessage("AdfurikunIntersAdClose", intersSpotIndex);
-		}
 	}
 }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine {
 	public static class EngineLoop {
-		class Invocation { public MonoBehaviour owner; public string name; public float time; public float rate; }
+		class Invocation { public MonoBehaviour owner; public string name; public float time; }
 		class Delayed { public Object obj; public float time; }
 
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -57,7 +57,7 @@ namespace UnityEngine {
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.started && mb.isActiveAndEnabled) CallMessage(mb, "Update");
 			foreach (Invocation inv in invokes.ToArray()) {
 				if (inv.time > Time.time || !invokes.Contains(inv)) continue;
-				if (inv.rate < 0f) invokes.Remove(inv); else inv.time += Math.Max(inv.rate, FrameTime);
+				invokes.Remove(inv);
 				if (!inv.owner.destroyed) CallMessage(inv.owner, inv.name);
 			}
 			foreach (Coroutine c in coroutines.ToArray()) if (Ready(c, false)) Advance(c);
@@ -214,8 +214,8 @@ namespace UnityEngine {
 		}
 
 		// Invoke
-		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate) {
-			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + time, rate = rate });
+		internal static void AddInvoke(MonoBehaviour owner, string name, float time) {
+			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string name) {
 			invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));

@@ -33,7 +33,6 @@ namespace UnityEngine {
 			go.isPlaceholder = true;
 			return go;
 		}
-		public bool IsPlaceholder { get { return isPlaceholder; } }
 
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
