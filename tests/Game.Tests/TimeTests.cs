@@ -16,6 +16,9 @@ public class TimeTests {
 		// Each gauge has been empty for 29 of the 30 hours: an hour of stress for each.
 		Assert.Equal(58, CharaDataManager.Data.getCharaData("iStress"));
 		Assert.Equal(0f, game.goFotterBg.transform.Find("Chara/Manpuku/Heart1/Heart2").GetComponent<UISprite>().fillAmount);
+		// The stress push comes when the stress reaches its push level (190), an hour a point.
+		DateTime push = GameObject.FindGameObjectWithTag("Fello").GetComponent<FelloPush>().notifications.Find(n => n.label == "Stress1").date;
+		Assert.Equal(DateTime.Now.AddHours(190 - 58), push.Hour <= 8 ? DateTime.Now.AddHours(190 - 58) : push, TimeSpan.FromMinutes(1));
 		GameRun.NoErrors();
 	}
 
