@@ -4,9 +4,9 @@ using System.Collections.Generic;
 public class EventDelegate {
 	public delegate void Callback();
 
-	Callback mCallback;
+	Callback callback;
 
-	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate(Callback call) { callback = call; }
 
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback) {
 		EventDelegate del = new EventDelegate(callback);
@@ -20,8 +20,8 @@ public class EventDelegate {
 	}
 
 	void Execute() {
-		UnityEngine.Object target = mCallback.Target as UnityEngine.Object;
+		UnityEngine.Object target = callback.Target as UnityEngine.Object;
 		if (!ReferenceEquals(target, null) && target == null) return;
-		mCallback();
+		callback();
 	}
 }

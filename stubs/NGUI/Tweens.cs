@@ -84,16 +84,16 @@ public abstract class UITweener : MonoBehaviour {
 public class TweenAlpha : UITweener {
 	public float from = 1f;
 	public float to = 1f;
-	float mAlpha = 1f;
+	float alphaValue = 1f;
 
 	public float value {
 		get {
 			UIRect rect = GetComponentInChildren<UIRect>(true);
-			return rect != null ? rect.alpha : mAlpha;
+			return rect != null ? rect.alpha : alphaValue;
 		}
 		set {
 			UIRect rect = GetComponentInChildren<UIRect>(true);
-			if (rect != null) rect.alpha = value; else mAlpha = value;
+			if (rect != null) rect.alpha = value; else alphaValue = value;
 		}
 	}
 

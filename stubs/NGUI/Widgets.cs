@@ -48,10 +48,10 @@ public class UITexture : UIWidget {
 
 public class UIPanel : UIRect {
 	public Vector2 clipOffset;
-	float mAlpha = 1f;
+	float alphaValue = 1f;
 
 	public override float alpha {
-		get { return mAlpha; }
-		set { mAlpha = value; }
+		get { return alphaValue; }
+		set { alphaValue = value; }
 	}
 }
