@@ -350,17 +350,21 @@ public class SyncExecMng : MonoBehaviour {
 
 	// データセットの値をPlayerPrefsへ（データに無い同期キーは消す）。書き換える前の値は dctBackup へ
 	private void writePrefs(IDictionary<string, string> dctData) {
+		List<string> lstSyncKeys = getSyncKeys();
 		foreach (KeyValuePair<string, string> kv in dctData) {
+			if (!lstSyncKeys.Contains(kv.Key)) {
+				continue;	// 同期の版数など、セーブデータでない値
+			}
 			backupPrefs(kv.Key);
 			if (Array.IndexOf(strBoolArrayKeys, kv.Key) >= 0) {
 				PlayerPrefsX.SetBoolArray(kv.Key, stringToBoolArray(kv.Value));
-			} else if (Array.IndexOf(strIntKeys, kv.Key) >= 0 || kv.Key == strVersionKey) {
+			} else if (Array.IndexOf(strIntKeys, kv.Key) >= 0) {
 				PlayerPrefs.SetInt(kv.Key, int.Parse(kv.Value));
 			} else {
 				PlayerPrefs.SetString(kv.Key, kv.Value);
 			}
 		}
-		foreach (string strKey in getSyncKeys()) {
+		foreach (string strKey in lstSyncKeys) {
 			if (!dctData.ContainsKey(strKey) && PlayerPrefs.HasKey(strKey)) {
 				backupPrefs(strKey);
 				PlayerPrefs.DeleteKey(strKey);
@@ -377,7 +381,7 @@ public class SyncExecMng : MonoBehaviour {
 			dctBackup[strKey] = null;
 		} else if (Array.IndexOf(strBoolArrayKeys, strKey) >= 0) {
 			dctBackup[strKey] = PlayerPrefsX.GetBoolArray(strKey);
-		} else if (Array.IndexOf(strIntKeys, strKey) >= 0 || strKey == strVersionKey) {
+		} else if (Array.IndexOf(strIntKeys, strKey) >= 0) {
 			dctBackup[strKey] = PlayerPrefs.GetInt(strKey);
 		} else {
 			dctBackup[strKey] = PlayerPrefs.GetString(strKey);
