@@ -609,7 +609,7 @@ public class CompEndManager : MonoBehaviour {
 
     public void takeCompScreenShot()
     {
-        SocialManager.Instance.call_SNS_SS_FreeTxt(0, "【祝】ハムスター図鑑完成！");
+        StartCoroutine(SocialManager.Instance.call_SNS_SS_FreeTxt(0, "【祝】ハムスター図鑑完成！"));
     }
 
     void OnDestroy()

@@ -786,6 +786,15 @@ public partial class GameMainManager : GameMainPropertyManager
                 // getFoodPopUpKey returns an empty key for them.
                 if (iGiveFoodNo <= 4 && UserDataManager.Data.getUserData(getFoodPopUpKey()) == 0)
                 {
+                    if (UserDataManager.Data.getUserMoney() < int.Parse(TextChange.Instance.getTextDetail(iFoodTextIndex, iGiveFoodNo, 5)))
+                    {
+                        changeCommonText("ハムコインが不足しています。", true);
+                        if (goOverCollider)
+                        {
+                            goOverCollider.SetActive(false);
+                        }
+                        return;
+                    }
                     doConfirm = true;
                 }
 
@@ -875,7 +884,7 @@ public partial class GameMainManager : GameMainPropertyManager
         else
         {
             // Only food 0 reaches this coin check here. Paid foods check coins in takeSpecilaFood
-            // after the dialog, so that dialog path must keep its own check.
+            // after the dialog, or above when the stored popup flag skips the dialog.
             if (UserDataManager.Data.getUserMoney() < int.Parse(TextChange.Instance.getTextDetail(iFoodTextIndex, iGiveFoodNo, 5)))
             {
                 changeCommonText("ハムコインが不足しています。", true);

@@ -1532,6 +1532,7 @@ public class InteriorManager : MonoBehaviour {
 	
 	//レイアウト変更裏の掃除
 	public void delLayout(){
+		CancelInvoke("setHamTvText");
 		for (int i = 0; i < goInterior.Length; i++) {
 			UnityEngine.Object.Destroy(goInterior[i]);
 			goInterior[i] = null;

@@ -786,7 +786,7 @@ public class LadyTalkManager : OpManager
 
 	/// <summary>
 	/// Runs the wedding scene. It logs an analytics event, marks the review prompt for later, and
-	/// cancels the current pet's local notifications.
+	/// cancels the leaving pet's local notifications.
 	/// </summary>
 	public IEnumerator execMatchMaking()
 	{
@@ -795,7 +795,7 @@ public class LadyTalkManager : OpManager
 		UnityEngine.Analytics.Analytics.CustomEvent("MatchMaking", metriic);
 
 		bJugdeReview = true;
-		gcGame.cancelCharaLocalPush(UserDataManager.Data.getNowChara());
+		gcGame.cancelCharaLocalPush(iMatchMakingHum);
 
 		gcGame.startFadeInOutWhite(5f);
 		// Waits half of the 5 s white fade, so the scene is built while the screen is covered.
@@ -1371,9 +1371,8 @@ public class LadyTalkManager : OpManager
 				
 		CharaAlbumManager.Data.updateCharaAlbumMulti(alubmIndex, strCategory, strParam);
 
-		// Resets the data of the slot that is current now, which is not always iMatchMakingHum.
-		UserDataManager.Data.updateUserData("iShit" + UserDataManager.Data.getNowChara().ToString(), "0");
-		UserDataManager.Data.updateUserData("nextShit" + UserDataManager.Data.getNowChara().ToString(), string.Empty);
+		UserDataManager.Data.updateUserData("iShit" + iMatchMakingHum.ToString(), "0");
+		UserDataManager.Data.updateUserData("nextShit" + iMatchMakingHum.ToString(), string.Empty);
 		gcGame.setShitMark(false);
 
 		CharaDataManager.Data.delCharaParam(iMatchMakingHum);

@@ -776,8 +776,8 @@ public class MiniGameManager : MonoBehaviour {
 	//コイン獲得数を計算
 	private int	getCoinNum(){
 		// Row n-1 of the CSV gives the coins for combo n, with a cap at row Length-2. With 12
-		// rows, combos 1..9 read rows 0..8, and combo 10 and up all read row 10.
-		if(getCombo() >= MiniGameCSV.GetLength(0) - 2) {
+		// rows, combos 1..11 read rows 0..10, and combos above 11 also read row 10.
+		if(getCombo() > MiniGameCSV.GetLength(0) - 2) {
 			return int.Parse(MiniGameCSV[MiniGameCSV.GetLength(0) - 2, 1]);
 		}
 		// Callers reach this only after a win, so the combo is at least 1 and the index is not

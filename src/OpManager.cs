@@ -536,8 +536,8 @@ public class OpManager : MonoBehaviour {
 		string iClever = TextChange.Instance.getTextDetail(iPersonalityCsvIndex ,iTmpPersonality[iCoiceChara -1], 3);
 		string iLove = TextChange.Instance.getTextDetail(iPersonalityCsvIndex ,iTmpPersonality[iCoiceChara -1], 4);
 		
-		string[] key = new string[]{"No" , "Name","iPhys","iClever","iLove","iGender"};
-		string[] value = new string[]{getCharaType() , uilInputName.text , iPhysStrucIndex, iClever, iLove,iGender.ToString()};
+		string[] key = new string[]{"No" , "Name","iPhys","iClever","iLove","iGender","Perso"};
+		string[] value = new string[]{getCharaType() , uilInputName.text , iPhysStrucIndex, iClever, iLove,iGender.ToString(),iTmpPersonality[iCoiceChara -1].ToString()};
 		CharaDataManager.Data.updateCharaParamMulti(1,key,value);
 		
 		

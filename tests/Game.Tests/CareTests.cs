@@ -132,6 +132,17 @@ public class CareTests {
 		Assert.Null(game.goFoodHand);
 		Assert.Equal("ハムコインが不足しています。", game.uilWarning.text);
 		Assert.Equal(3, CharaDataManager.Data.getCharaData("iPhys"));
+
+		// With the pellet's dialog turned off, the coin check still holds: 6 coins buy no 10-coin pellet.
+		GameRun.Steps(1f);
+		UserDataManager.Data.setUserDataMulti(new[] { "iFood1PopUp", "iMoney" }, new[] { "0", "6" });
+		game.uilWarning.text = "";
+		GameRun.Tap("giveFood", "1");
+		GameRun.Steps(1f);
+		Assert.Null(game.goFoodHand);
+		Assert.Null(game.goFoodConfirm);
+		Assert.Equal("ハムコインが不足しています。", game.uilWarning.text);
+		Assert.Equal(6, UserDataManager.Data.getUserMoney());
 		GameRun.NoErrors();
 	}
 }

@@ -32,6 +32,12 @@ public class CompEndTests {
 		}, 120f));
 		GameRun.Steps(2.5f);
 		Assert.Equal("ありがとう！", end.goEndRoll.transform.Find("Credit2").GetComponent<UILabel>().text);
+		// The ending's share button hands the screenshot and the congratulation to the share sheet.
+		int shared = SocialConnector.shared.Count;
+		GameRun.Tap("takeCompScreenShot");
+		GameRun.Steps(1f);
+		Assert.Equal(shared + 1, SocialConnector.shared.Count);
+		Assert.Contains("【祝】ハムスター図鑑完成！", SocialConnector.shared[shared].text);
 		GameRun.Tap("goMainScene");
 		Assert.True(GameRun.StepUntil(() => EngineLoop.ActiveScene == "MainScene"));
 		GameRun.NoErrors();

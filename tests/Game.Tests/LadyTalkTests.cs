@@ -96,13 +96,21 @@ public class LadyTalkTests {
 
 	[Fact]
 	public void MatchMakingAGrownUpPetSavesItToTheAlbumAndAsksAboutTheBaby() {
-		GameRun.StartPastTutorial();
-		CharaDataManager.Data.updateCharaParam(1, "No", "A3_1");
-		CharaDataManager.Data.updateCharaParam(1, "iEvol", "2");
+		// The grown-up pet lives in room 2; room 1, with its droppings and its pushes, is on screen.
+		string save = GameRun.StartPastTutorial();
+		UserDataManager.Data.setExpansion();
+		CharaDataManager.Data.setInitParam(2);
+		CharaDataManager.Data.updateCharaParamMulti(2, new[] { "No", "Name", "iEvol" }, new[] { "A3_1", "ハム", "2" });
+		UserDataManager.Data.setUserDataMulti(new[] { "iShit1", "iShit2" }, new[] { "2", "2" });
+		GameRun.Reopen(save);
+		PushManager push = GameObject.FindGameObjectWithTag("Manager").GetComponent<PushManager>();
+		push.manpukuZeroPush(1);
+		push.manpukuZeroPush(2);
+		string nextShit1 = UserDataManager.Data.getUserDataString("nextShit1");
 		OpenLady();
 		LadyTap("matchMaking");
 		Assert.True(Shows(Sister(13)));
-		LadyTap("matchMakingConfirm", "1");
+		LadyTap("matchMakingConfirm", "2");
 		Assert.True(Shows(Sister(14).Replace("□□", "ハム")));
 		TapText();
 		Assert.True(Shows(Sister(15).Replace("□□", "ハム")));
@@ -112,9 +120,13 @@ public class LadyTalkTests {
 		Assert.True(GameRun.StepUntil(() => yes.GetComponent<BtnMng>().strFuncName == "albumChk", 5f));
 		LadyTap("albumChk");
 		Assert.Equal(1, CharaAlbumManager.Data.getAlbumNum());
-		Assert.Equal("", CharaDataManager.Data.getCharaParam(1)["No"]);
-		// The wedding plays, then row 25 and the baby question (Yes: getBaby).
+		Assert.Equal("", CharaDataManager.Data.getCharaParam(2)["No"]);
+		Assert.Equal(0, UserDataManager.Data.getUserData("iShit2"));
+		Assert.Equal(2, UserDataManager.Data.getUserData("iShit1"));
+		Assert.Equal(nextShit1, UserDataManager.Data.getUserDataString("nextShit1"));
+		// The wedding plays, then row 25 and the baby question (Yes: getBaby); only the leaving pet's pushes are cancelled.
 		Assert.True(GameRun.StepUntil(() => Label() == Sister(25), 30f));
+		Assert.Equal(new[] { "ManpukuZero1" }, GameObject.FindGameObjectWithTag("Fello").GetComponent<FelloPush>().notifications.ConvertAll(n => n.label));
 		TapText();
 		Assert.True(GameRun.StepUntil(() => yes.GetComponent<BtnMng>().strFuncName == "getBaby", 5f));
 		GameRun.NoErrors();

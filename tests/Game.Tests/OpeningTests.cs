@@ -62,6 +62,7 @@ public class OpeningTests {
 		Assert.Equal(Cell("Personality.csv", Op().iTmpPersonality[3], 2), chara["iPhys"]);
 		Assert.Equal(Cell("Personality.csv", Op().iTmpPersonality[3], 3), chara["iClever"]);
 		Assert.Equal(Cell("Personality.csv", Op().iTmpPersonality[3], 4), chara["iLove"]);
+		Assert.Equal(Op().iTmpPersonality[3].ToString(), chara["Perso"]);
 		Assert.Equal(1, UserDataManager.Data.getUserData("iOpEnd"));
 
 		// Row 22 ("book") shows the book; a tap on it after two seconds moves on (preManageTalk), and the "end" row asks for MainScene.

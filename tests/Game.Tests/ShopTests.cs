@@ -5,9 +5,12 @@ using Xunit;
 public class ShopTests {
 	static GameMainManager Game() { return GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>(); }
 
-	// The room's shop button: the shop opens on the coin packs of CoinShop.csv.
+	// The room's shop button: the shop opens on the coin packs of CoinShop.csv. It is tapped while the TV's next line is
+	// pending, and the room's items go with the TV's timer.
 	static GameObject OpenShop() {
 		GameRun.StartPastTutorial();
+		InteriorManager im = GameObject.FindGameObjectWithTag("Manager").GetComponent<InteriorManager>();
+		Assert.True(GameRun.StepUntil(() => im.IsInvoking("setHamTvText")));
 		GameRun.Tap("controlShopMain", "1");
 		GameRun.Steps(1f);
 		return GameObject.Find("ShopMain");
