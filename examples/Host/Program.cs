@@ -12,13 +12,21 @@ class Program {
 		bool firstRun = !File.Exists(Path.Combine(save, "PlayerPrefs.json"));
 		SceneHost.Start(save, Path.Combine(root, "Resources"), Path.Combine(root, "AssetServer"));
 		Console.WriteLine(firstRun ? "First run, save folder " + save : "Continuing from the save in " + save);
-		string scene = "";
+		string scene = "", loading = "";
 		for (int frame = 0; frame * EngineLoop.FrameTime < seconds; frame++) {
-			EngineLoop.Step();
+			if (!SceneHost.Step()) {
+				Console.WriteLine("[" + Time.time.ToString("F1") + "s] the game called Application.Quit: the run ends there");
+				break;
+			}
 			if (EngineLoop.ActiveScene != scene) {
 				scene = EngineLoop.ActiveScene;
 				Console.WriteLine("[" + Time.time.ToString("F1") + "s] scene: " + scene);
 			}
+			// The loading screen's AssetLoading shows the bundles downloaded of the scene's list.
+			GameObject screen = GameObject.Find("AssetLoading");
+			string progress = screen != null ? screen.GetComponent<AssetLoading>().uilProgress.text : "";
+			if (progress != loading && progress.Length > 0) Console.WriteLine("[" + Time.time.ToString("F1") + "s] loading screen: " + progress + " bundles");
+			loading = progress;
 		}
 		EngineLoop.SendToAll("OnApplicationQuit", null);
 		PlayerPrefs.Save();

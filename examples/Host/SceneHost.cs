@@ -59,6 +59,8 @@ public static class SceneHost {
 		{ "Record/Line", new[] { ("Thumbnail1", "Untagged", new Type[0]), ("Thumbnail2", "Untagged", new Type[0]), ("Thumbnail3", "Untagged", new Type[0]) } },
 		{ "Record/AlbumLine1", new[] { ("Thumbnail1", "Untagged", new Type[0]), ("Thumbnail2", "Untagged", new Type[0]) } },
 		{ "Gacha/GachaMain", new[] { ("", "Untagged", new[] { typeof(GachaManager) }), ("GachaBody/Balls/1", "GachaBall", new Type[0]), ("GachaBody/Balls/2", "GachaBall", new Type[0]), ("GachaBody/Balls/3", "GachaBall", new Type[0]) } },
+		{ "Gacha/Line", new[] { ("Thumbnail1", "Untagged", new Type[0]), ("Thumbnail2", "Untagged", new Type[0]), ("Thumbnail3", "Untagged", new Type[0]) } },
+		{ "Common/AssetLoading", new[] { ("", "Untagged", new[] { typeof(AssetLoading) }) } },
 		{ "Common/DataInheritingMain", new[] { ("", "Untagged", new[] { typeof(InheritingManager) }) } },
 		{ "Chara/FoodCollider", new[] { ("", "FoodCollier", new Type[0]) } },
 	};
@@ -70,6 +72,7 @@ public static class SceneHost {
 	/// <summary>Sets the folders and loads the first scene, "MainScene".</summary>
 	public static void Start(string saveFolder, string resourcesFolder, string assetServer) {
 		EngineLoop.Reset();
+		Application.QuitCount = 0;
 		Application.persistentDataPath = Path.GetFullPath(saveFolder);
 		Application.temporaryCachePath = Path.Combine(Application.persistentDataPath, "cache");
 		Resources.Folder = Path.GetFullPath(resourcesFolder);
@@ -89,6 +92,13 @@ public static class SceneHost {
 		EngineLoop.SceneLoaded = Fill;
 		EngineLoop.LoadScene("MainScene");
 		EngineLoop.Step();
+	}
+
+	/// <summary>Runs one frame of the player loop; false, without running it, once the game has called Application.Quit (the app ends there).</summary>
+	public static bool Step() {
+		if (Application.QuitCount > 0) return false;
+		EngineLoop.Step();
+		return true;
 	}
 
 	/// <summary>Fills a scene that the engine has just loaded.</summary>

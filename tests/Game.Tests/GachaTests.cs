@@ -39,6 +39,14 @@ public class GachaTests {
 	[Fact]
 	public void DrawFollowsTheTableWeightsWithThePickUpDoubled() {
 		GameObject gacha = OpenGacha(500 * 4);
+		// The line-up shows the table's goods in their order, three to a line, the pick-up marked.
+		gacha.SendMessage("showLineUp");
+		Transform line = GameObject.Find("LineUp(Clone)").transform.Find("PageScroll/ScrollObjs/Line1");
+		Assert.Equal(House, line.Find("Thumbnail1/Info/Name").GetComponent<UILabel>().text);
+		Assert.Equal(Bed, line.Find("Thumbnail2/Info/Name").GetComponent<UILabel>().text);
+		Assert.False(line.Find("Thumbnail3").gameObject.activeSelf);
+		Assert.Equal(line.Find("Thumbnail2"), GameObject.Find("PickUpMark0").transform.parent);
+		gacha.SendMessage("closeLineUp");
 		bool sawHouse = false, sawBed = false;
 		// The first three seeds land in 10..19 of 30: わらのベッド only because the pick-up doubles its weight.
 		// The last draw owns both goods, which completes the gacha.

@@ -53,12 +53,12 @@ static class GameRun {
 	/// <summary>A tap on a button object: its BtnMng's OnClick sends strFuncName (with strArrArg) to the target it names.</summary>
 	public static void TapButton(GameObject button) { button.SendMessage("OnClick"); }
 
-	/// <summary>Steps the loop until the condition holds or the game time runs out.</summary>
+	/// <summary>Steps the loop until the condition holds, the game time runs out or the game quits.</summary>
 	public static bool StepUntil(Func<bool> done, float seconds = 30f) {
 		float end = Time.time + seconds;
 		while (Time.time < end) {
 			if (done()) return true;
-			EngineLoop.Step();
+			if (!SceneHost.Step()) break;
 		}
 		return done();
 	}

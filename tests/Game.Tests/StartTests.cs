@@ -21,20 +21,27 @@ public class StartTests {
 		string server = GameRun.NewSaveFolder();
 		CopyFolder(Path.Combine(GameRun.Root, "AssetServer"), server);
 		File.WriteAllText(Path.Combine(server, "Version.txt"), "2");
-		string save = GameRun.NewSaveFolder();
+		string save = GameRun.StartPastTutorial();	// bundles of version 1 downloaded
 		GameRun.Start(save, server);
-		PlayerPrefs.SetInt("version", 1);
+		AssetBundleDownlader abd = GameObject.FindGameObjectWithTag("Manager").GetComponent<AssetBundleDownlader>();
+		// MainScene's loading screen shows the count of its 11 bundles that it found downloaded when it started.
+		Assert.True(GameRun.StepUntil(() => abd.getDLNum() > 0));
+		Assert.Equal("0／11", GameObject.Find("AssetLoading").GetComponent<AssetLoading>().uilProgress.text);
 		Assert.True(GameRun.StepUntil(() => PlayerPrefs.GetInt("version") == 2));
-		Assert.True(GameObject.FindGameObjectWithTag("Manager").GetComponent<AssetBundleDownlader>().getSuccessFlg());
+		Assert.True(abd.getSuccessFlg());
 		GameRun.NoErrors();
 	}
 
 	[Fact]
 	public void UnreachableAssetServerShowsTheErrorDialogAndQuits() {
 		DialogManager.Instance.messages.Clear();
-		int quits = Application.QuitCount;
 		GameRun.Start(GameRun.NewSaveFolder(), Path.Combine(GameRun.NewSaveFolder(), "missing"));
-		Assert.True(GameRun.StepUntil(() => Application.QuitCount > quits));
+		Assert.True(GameRun.StepUntil(() => DialogManager.Instance.messages.Count > 0));
+		float shown = Time.time;
+		GameRun.Steps(10f);
+		// The game quits 3 s after the dialog, and the run ends there, as the app does on the device.
+		Assert.Equal(1, Application.QuitCount);
+		Assert.InRange(Time.time - shown, 3f, 3.1f);
 		Assert.Single(DialogManager.Instance.messages);
 		Assert.False(PlayerPrefs.HasKey("version"));
 		GameRun.NoErrors();
