@@ -18,6 +18,7 @@ namespace UnityEngine {
 		Task<byte[]> body;
 		CancellationTokenSource cancel;
 		AssetBundle bundle;
+		int openFrame = -1;
 
 		public WWW(string url) {
 			_url = url;
@@ -36,7 +37,9 @@ namespace UnityEngine {
 			_url = url;
 			this.bundle = bundle;
 			_error = error;
-			done = true;
+			// A bundle found is opened over the next frame: until then it is all read (progress 1) but not done.
+			if (bundle != null) openFrame = Time.frameCount + 1;
+			done = bundle == null;
 		}
 
 		/// <summary>A path for a file:// URL, or for jar:file://apk!/entry the same entry under the apk folder.</summary>
@@ -59,13 +62,14 @@ namespace UnityEngine {
 		public bool isDone {
 			get {
 				if (!done && request != null) Finish();
+				if (!done && openFrame >= 0 && Time.frameCount >= openFrame) done = true;
 				return done;
 			}
 		}
 
 		public override bool keepWaiting { get { return !isDone; } }
 
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public float progress { get { return isDone || openFrame >= 0 ? 1f : 0f; } }
 
 		public string error {
 			get { return isDone ? _error : null; }

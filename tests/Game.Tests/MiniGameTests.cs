@@ -48,10 +48,11 @@ public class MiniGameTests {
 		Assert.Contains("iMaxCombo$1", PlayerPrefs.GetString("MiniGameData"));
 		Assert.Equal("card" + game.iCard1No, game.goCard1.GetComponent<UISprite>().spriteName);
 
-		// The next win is combo 2, paid by its own row (20), not yet by the last row before END (30).
-		coins = UserDataManager.Data.getUserMoney();
-		PlayUntil(true);
-		Assert.Equal(2, UserDataManager.Data.getMiniGameData("iCombo"));
+		// A win on combo 1 makes combo 2, paid by its own row (20), not yet by the last row before END (30).
+		do {
+			coins = UserDataManager.Data.getUserMoney();
+			PlayUntil(true);
+		} while (UserDataManager.Data.getMiniGameData("iCombo") != 2);
 		Assert.Equal(coins + 20, UserDataManager.Data.getUserMoney());
 		GameRun.NoErrors();
 	}

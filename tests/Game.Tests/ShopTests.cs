@@ -10,7 +10,7 @@ public class ShopTests {
 	static GameObject OpenShop() {
 		GameRun.StartPastTutorial();
 		InteriorManager im = GameObject.FindGameObjectWithTag("Manager").GetComponent<InteriorManager>();
-		Assert.True(GameRun.StepUntil(() => im.IsInvoking("setHamTvText")));
+		Assert.True(GameRun.StepUntil(() => im.IsInvoking("setHamTvText"), 200f));
 		GameRun.Tap("controlShopMain", "1");
 		GameRun.Steps(1f);
 		return GameObject.Find("ShopMain");

@@ -24,9 +24,11 @@ public class StartTests {
 		string save = GameRun.StartPastTutorial();	// bundles of version 1 downloaded
 		GameRun.Start(save, server);
 		AssetBundleDownlader abd = GameObject.FindGameObjectWithTag("Manager").GetComponent<AssetBundleDownlader>();
-		// MainScene's loading screen shows the count of its 11 bundles that it found downloaded when it started.
-		Assert.True(GameRun.StepUntil(() => abd.getDLNum() > 0));
-		Assert.Equal("0／11", GameObject.Find("AssetLoading").GetComponent<AssetLoading>().uilProgress.text);
+		// MainScene's loading screen counts its 11 bundles as they come in.
+		Assert.True(GameRun.StepUntil(() => abd.getDLNum() == 6));
+		AssetLoading loading = GameObject.Find("AssetLoading").GetComponent<AssetLoading>();
+		Assert.Equal("5／11", loading.uilProgress.text);
+		Assert.Equal(1f, loading.uisGuage.fillAmount);
 		Assert.True(GameRun.StepUntil(() => PlayerPrefs.GetInt("version") == 2));
 		Assert.True(abd.getSuccessFlg());
 		GameRun.NoErrors();
