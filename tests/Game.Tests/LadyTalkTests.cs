@@ -120,35 +120,98 @@ public class LadyTalkTests {
 		GameRun.NoErrors();
 	}
 
-	[Fact]
-	public void AfterALifespanEndTheEDTalkReadsItsTableAndReturnsToTheRoom() {
+	static string Ed(int r) { return Cell("sister", "ED.csv", r, 1); }
+
+	// A pet past its lifespan: the next launch plays its last breaths, then the goodbye talk shows its first row.
+	static GameMainManager Goodbye(string no, string evol, int firstRow) {
 		string save = GameRun.StartPastTutorial();
-		CharaDataManager.Data.updateCharaParam(1, "No", "A2_1");
-		CharaDataManager.Data.updateCharaParam(1, "iEvol", "1");
-		CharaDataManager.Data.updateCharaParam(1, "start", DateTime.Now.AddHours(-200).ToBinary().ToString());
+		CharaDataManager.Data.updateCharaParamMulti(1, new[] { "No", "iEvol", "start" }, new[] { no, evol, DateTime.Now.AddHours(-200).ToBinary().ToString() });
 		GameRun.Start(save);
 		GameMainManager game = GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>();
 		Assert.True(GameRun.StepUntil(() => game.getReady()));
 		GameRun.Tap("tapTitle");
-		string ed0 = Cell("sister", "ED.csv", 0, 1).Replace("□□", "ハム");
-		Assert.True(GameRun.StepUntil(() => Label() == ed0, 60f));
-		BtnMng bg = TextChange.Instance.goTextBg.GetComponent<BtnMng>();
-		Assert.True(GameRun.StepUntil(() => bg.strFuncName == "preManageTalkED", 5f));
+		Assert.True(GameRun.StepUntil(() => Label() == Ed(firstRow).Replace("□□", "ハム"), 60f));
+		return game;
+	}
+
+	// An "itemGet" row: three seeds, then the pet goes into the album, its slot is emptied and the talk goes on.
+	static void TakeTheSeeds(GameMainManager game) {
 		TapText();
-		Assert.True(Shows(Cell("sister", "ED.csv", 1, 1)));
-		// Row 2 ("baby") goes to row 26 for a pet that did not reach stage 2.
+		for (int i = 0; i < 3; i++) {
+			Assert.True(GameRun.StepUntil(() => game.bmItemGet != null && game.bmItemGet.strFuncName.EndsWith("ItemGet"), 5f));
+			GameRun.TapButton(game.bmItemGet.gameObject);
+		}
+		Assert.Equal(1, CharaAlbumManager.Data.getAlbumNum());
+		Assert.Equal("", CharaDataManager.Data.getCharaParam(1)["No"]);
+	}
+
+	[Fact]
+	public void AfterALifespanEndTheEDTalkReadsItsTableAndReturnsToTheRoom() {
+		GameMainManager game = Goodbye("A2_1", "1", 0);
 		TapText();
-		Assert.True(Shows(Cell("sister", "ED.csv", 26, 1).Replace("□□", "ハム")));
+		Assert.True(Shows(Ed(1)));
+		// Row 2 ("baby") goes to row 26 for a pet that did not reach stage 2; after the seeds of row 27 the talk goes on at 8.
 		TapText();
-		Assert.True(Shows(Cell("sister", "ED.csv", 27, 1)));
-		// Row 28 ("Welcome") asks; No (notSelectBaby) empties the slot and the talk goes on to "backMain".
+		Assert.True(Shows(Ed(26).Replace("□□", "ハム")));
+		TakeTheSeeds(game);
+		Assert.True(Shows(Ed(8).Replace("■■", "ハム")));
+		TapText();
+		Assert.True(Shows(Ed(9)));
+		// Row 10 ("BabyConfirm"): No (depositConfirm) asks on row 16 ("DepositConfirm"), whose Yes (execDepositED) goes to 17.
+		TapText();
+		GameRun.Steps(1f);
+		GameRun.Tap("depositConfirm");
+		Assert.True(Shows(Ed(15)));
+		TapText();
+		GameRun.Steps(1f);
+		GameRun.Tap("execDepositED");
+		Assert.True(Shows(Ed(17)));
+		TapText();
+		Assert.True(Shows(Ed(18)));
+		// Row 19 ("Welcome"): No (notSelectBaby) goes on to the goodbye and "backMain".
 		TapText();
 		GameRun.Steps(1f);
 		GameRun.Tap("notSelectBaby", "");
-		Assert.Equal("", CharaDataManager.Data.getCharaParam(1)["No"]);
-		Assert.True(Shows(Cell("sister", "ED.csv", 29, 1)));
+		Assert.True(Shows(Ed(20)));
 		TapText();
+		BtnMng bg = TextChange.Instance.goTextBg.GetComponent<BtnMng>();
 		Assert.True(GameRun.StepUntil(() => bg.strFuncName == "preManageTalk" && !game.GetComponent<EvolutionManager>().getDie(), 5f));
+		GameRun.NoErrors();
+	}
+
+	[Fact]
+	public void YesToANewPetAfterTheGoodbyeTalkPutsItInTheSlot() {
+		// A "C" pet's talk starts at row 24; after the seeds it goes on at row 30, and row 32 ("Welcome") asks.
+		GameMainManager game = Goodbye("C3_1", "2", 24);
+		TapText();
+		Assert.True(Shows(Ed(25)));
+		TapText();
+		Assert.True(Shows(Ed(26).Replace("□□", "ハム")));
+		TakeTheSeeds(game);
+		Assert.True(Shows(Ed(30).Replace("■■", "ハム")));
+		TapText();
+		Assert.True(Shows(Ed(31)));
+		TapText();
+		GameRun.Steps(1f);
+		// Yes opens the case (row 40); a pet is tapped, chosen (row 47, "name"), named, and confirmed (row 53).
+		GameRun.Tap("preSetHamSelectWelcome");
+		Assert.True(Shows(Ed(40)));
+		GameRun.Tap("tapWelcomeChara", "1");
+		GameRun.Steps(1f);
+		GameRun.Tap("decisionCharaWelcome");
+		Assert.True(Shows(Ed(47)));
+		GameRun.Tap("generateRandomName");
+		EvolutionManager em = game.GetComponent<EvolutionManager>();
+		string name = em.uilInputName.text;
+		GameRun.Tap("confirmName");
+		Assert.True(Shows(Ed(53).Replace("【ハムスター名】", name)));
+		GameRun.Tap("saveParamED");
+		Assert.Equal("A1_1", CharaDataManager.Data.getCharaParam(1)["No"]);
+		Assert.Equal(name, CharaDataManager.Data.getCharaParam(1)["Name"]);
+		Assert.True(Shows(Ed(54)));
+		TapText();
+		Assert.True(GameRun.StepUntil(() => !em.getDie(), 5f));
+		Assert.Equal(1, UserDataManager.Data.getNowChara());
 		GameRun.NoErrors();
 	}
 
