@@ -1355,7 +1355,7 @@ public class LadyTalkManager : OpManager
 
 		// Only a pet at iEvol 2 gets a random photo, 1 to 3, because Random.Range with ints leaves
 		// out the upper bound. All others use photo 1.
-		if(CharaDataManager.Data.getCharaData("iEvol") == 2)
+		if(CharaDataManager.Data.getCharaParam(iMatchMakingHum)["iEvol"] == "2")
 		{
 			Num = UnityEngine.Random.Range(1, 4);
 		}
@@ -2319,7 +2319,7 @@ public class LadyTalkManager : OpManager
 	}
 
 	/// <summary>
-	/// Row 68 asks to go on without saving. "■■" is filled from the current pet, whose name is also
+	/// Row 68 asks to go on without saving. "■■" is filled from the leaving pet, whose name is also
 	/// kept as parentName.
 	/// </summary>
 	public void deleteConfirm()
@@ -2327,8 +2327,8 @@ public class LadyTalkManager : OpManager
 		index = 68;
 		TextChange.Instance.StopCoroutine("textWriter");
 		tmpStr = showTextArr[index, 1];
-		tmpStr = tmpStr.Replace("■■", CharaDataManager.Data.getCharaDataStr("Name"));
-		parentName = CharaDataManager.Data.getCharaDataStr("Name");
+		tmpStr = tmpStr.Replace("■■", CharaDataManager.Data.getCharaParam(iMatchMakingHum)["Name"]);
+		parentName = CharaDataManager.Data.getCharaParam(iMatchMakingHum)["Name"];
 		TextChange.Instance.changeNomarlText(tmpStr);
 
 		if(!bDie)

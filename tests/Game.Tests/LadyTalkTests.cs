@@ -94,31 +94,47 @@ public class LadyTalkTests {
 		GameRun.NoErrors();
 	}
 
-	[Fact]
-	public void MatchMakingAGrownUpPetSavesItToTheAlbumAndAsksAboutTheBaby() {
-		// The grown-up pet lives in room 2; room 1, with its droppings and its pushes, is on screen.
+	// A grown-up pet, ナツ, in room 2; room 1's ハム is on screen.
+	static string GrownUpPetInRoom2() {
 		string save = GameRun.StartPastTutorial();
 		UserDataManager.Data.setExpansion();
 		CharaDataManager.Data.setInitParam(2);
-		CharaDataManager.Data.updateCharaParamMulti(2, new[] { "No", "Name", "iEvol" }, new[] { "A3_1", "ハム", "2" });
+		CharaDataManager.Data.updateCharaParamMulti(2, new[] { "No", "Name", "iEvol" }, new[] { "A3_1", "ナツ", "2" });
+		return save;
+	}
+
+	// Matchmakes room 2's pet: rows 14 and 15, then the "MatchmakingConfirm" row's Yes, which calls albumChk.
+	static void MatchMakeRoom2() {
+		OpenLady();
+		LadyTap("matchMaking");
+		Assert.True(Shows(Sister(13)));
+		LadyTap("matchMakingConfirm", "2");
+		Assert.True(Shows(Sister(14).Replace("□□", "ナツ")));
+		TapText();
+		Assert.True(Shows(Sister(15).Replace("□□", "ナツ")));
+		TapText();
+		Assert.True(GameRun.StepUntil(() => BabyYes().strFuncName == "albumChk", 5f));
+		LadyTap("albumChk");
+	}
+	static BtnMng BabyYes() { return GameObject.Find("LadyMain").transform.Find("GoodByeIndex(Clone)/YesNoBtns/Yes").GetComponent<BtnMng>(); }
+
+	// A button of the Yes/No pair that a talk row opens, once it calls func; then its tap.
+	static void Answer(string button, string func, params string[] args) {
+		Assert.True(GameRun.StepUntil(() => GameObject.Find("YesNoBtns(Clone)")?.transform.Find(button).GetComponent<BtnMng>().strFuncName == func, 5f));
+		LadyTap(func, args);
+	}
+
+	[Fact]
+	public void MatchMakingAGrownUpPetSavesItToTheAlbumAndAsksAboutTheBaby() {
+		// Room 1, with its droppings and its pushes, is on screen.
+		string save = GrownUpPetInRoom2();
 		UserDataManager.Data.setUserDataMulti(new[] { "iShit1", "iShit2" }, new[] { "2", "2" });
 		GameRun.Reopen(save);
 		PushManager push = GameObject.FindGameObjectWithTag("Manager").GetComponent<PushManager>();
 		push.manpukuZeroPush(1);
 		push.manpukuZeroPush(2);
 		string nextShit1 = UserDataManager.Data.getUserDataString("nextShit1");
-		OpenLady();
-		LadyTap("matchMaking");
-		Assert.True(Shows(Sister(13)));
-		LadyTap("matchMakingConfirm", "2");
-		Assert.True(Shows(Sister(14).Replace("□□", "ハム")));
-		TapText();
-		Assert.True(Shows(Sister(15).Replace("□□", "ハム")));
-		// The "MatchmakingConfirm" row shows Yes/No: Yes calls albumChk.
-		TapText();
-		GameObject yes = GameObject.Find("LadyMain").transform.Find("GoodByeIndex(Clone)/YesNoBtns/Yes").gameObject;
-		Assert.True(GameRun.StepUntil(() => yes.GetComponent<BtnMng>().strFuncName == "albumChk", 5f));
-		LadyTap("albumChk");
+		MatchMakeRoom2();
 		Assert.Equal(1, CharaAlbumManager.Data.getAlbumNum());
 		Assert.Equal("", CharaDataManager.Data.getCharaParam(2)["No"]);
 		Assert.Equal(0, UserDataManager.Data.getUserData("iShit2"));
@@ -128,7 +144,52 @@ public class LadyTalkTests {
 		Assert.True(GameRun.StepUntil(() => Label() == Sister(25), 30f));
 		Assert.Equal(new[] { "ManpukuZero1" }, GameObject.FindGameObjectWithTag("Fello").GetComponent<FelloPush>().notifications.ConvertAll(n => n.label));
 		TapText();
-		Assert.True(GameRun.StepUntil(() => yes.GetComponent<BtnMng>().strFuncName == "getBaby", 5f));
+		Assert.True(GameRun.StepUntil(() => BabyYes().strFuncName == "getBaby", 5f));
+		GameRun.NoErrors();
+	}
+
+	[Fact]
+	public void WithAFullAlbumMatchMakingAsksThenGoesOnWithoutARecord() {
+		string save = GrownUpPetInRoom2();
+		for (int i = 1; i <= 15; i++)
+			CharaAlbumManager.Data.updateCharaAlbumMulti(i, new[] { "charaNo", "recordMsg", "Name", "Gender", "iPhotoNo" }, new[] { "A1_1", "思い出", "親" + i, "1", "1" });
+		GameRun.Reopen(save);
+		MatchMakeRoom2();
+		// Row 66 asks to delete a record; No (deleteConfirm) asks on row 68 about the leaving pet, not the one on screen.
+		Assert.True(Shows(Sister(66).Replace("□□", "ナツ")));
+		Answer("No", "deleteConfirm");
+		Assert.True(Shows(Sister(68).Replace("■■", "ナツ")));
+		Answer("Yes", "noSaveAlbum");
+		Assert.Equal("", CharaDataManager.Data.getCharaParam(2)["No"]);
+		Assert.Equal("親15", CharaAlbumManager.Data.getAlbumString(15)[2]);
+		Assert.True(GameRun.StepUntil(() => Label() == Sister(25), 30f));
+		TapText();
+		Assert.True(GameRun.StepUntil(() => BabyYes().strFuncName == "getBaby", 5f));
+		GameRun.NoErrors();
+	}
+
+	[Fact]
+	public void WithEightCreaturesInTheBookTheWeddingOffersTheMysteryKid() {
+		string save = GrownUpPetInRoom2();
+		for (int i = 0; i < 8; i++) UserDataManager.Data.setBookDataArr(i, true);
+		GameRun.Reopen(save);
+		MatchMakeRoom2();
+		Assert.True(GameRun.StepUntil(() => Label() == Sister(57).Replace("■■", "ナツ"), 30f));
+		TapText();
+		Assert.True(Shows(Sister(58)));
+		// No takes the kid: row 51 opens the name plate, the name is confirmed on ED row 53, and Yes saves it.
+		Answer("No", "cCypeGet", "1");
+		GameRun.Steps(1f);
+		LadyTap("generateRandomName");
+		LadyTalkManager lady = GameObject.Find("LadyMain").GetComponent<LadyTalkManager>();
+		string name = lady.uilInputName.text;
+		LadyTap("confirmNameCTypeGet");
+		Assert.True(Shows(Ed(53).Replace("【ハムスター名】", name)));
+		LadyTap("saveParam");
+		Assert.Equal("C1_1", CharaDataManager.Data.getCharaParam(2)["No"]);
+		Assert.Equal(name, CharaDataManager.Data.getCharaParam(2)["Name"]);
+		Assert.Equal(1, UserDataManager.Data.getUserData("iCTypeGetFlg"));
+		Assert.True(Shows(Ed(64)));
 		GameRun.NoErrors();
 	}
 
@@ -167,10 +228,10 @@ public class LadyTalkTests {
 		Assert.True(Shows(Ed(26).Replace("□□", "ハム")));
 		TakeTheSeeds(game);
 		Assert.True(Shows(Ed(8).Replace("■■", "ハム")));
+		// Row 9 ("CTypeBranch") makes no offer here: row 10 ("BabyConfirm") shows its line. No (depositConfirm) asks on row
+		// 16 ("DepositConfirm"), whose Yes (execDepositED) goes to 17.
 		TapText();
 		Assert.True(Shows(Ed(9)));
-		// Row 10 ("BabyConfirm"): No (depositConfirm) asks on row 16 ("DepositConfirm"), whose Yes (execDepositED) goes to 17.
-		TapText();
 		GameRun.Steps(1f);
 		GameRun.Tap("depositConfirm");
 		Assert.True(Shows(Ed(15)));
