@@ -113,8 +113,8 @@ public class AdsManager : MonoBehaviour {
 		DontDestroyOnLoad(gameObject);
 
 		// One slot per banner for show requests that arrive before AdAwake; its size comes from
-		// iBannerNumInspector, not from CArr_AdsBanner.
-		bAwakeLastShowBanner = new bool[iBannerNumInspector];
+		// CArr_AdsBanner.
+		bAwakeLastShowBanner = new bool[CArr_AdsBanner.Length];
 
 		//フェローのプッシュ通知インスタンス化
 		if(goFelloPush != null){
@@ -182,9 +182,11 @@ public class AdsManager : MonoBehaviour {
 		//Banner
 		if(0 < CArr_AdsBanner.Length){
 			for(int ii = 0; ii < CArr_AdsBanner.Length; ii++){
-				// Every entry needs gcAdsBanner set, which Awake does only for entries whose
-				// goAdsBanner is not null.
-				CArr_AdsBanner[ii].gcAdsBanner.AwakeBanner();
+				// Awake sets gcAdsBanner only for entries whose goAdsBanner is not null; the rest
+				// are skipped.
+				if(CArr_AdsBanner[ii].gcAdsBanner != null){
+					CArr_AdsBanner[ii].gcAdsBanner.AwakeBanner();
+				}
 			}
 		}
 
@@ -219,6 +221,9 @@ public class AdsManager : MonoBehaviour {
 
 		//広告が初期化されてなかったら、一旦溜めておく（ステージをロードした直後はAwakeが呼ばれてないので）
 		if(bAdAwake){
+			if(CArr_AdsBanner[iTarget - 1].gcAdsBanner == null){
+				return;
+			}
 			if(bShow){
 				// Japanese devices rotate between networks; all others always show the Adfuri
 				// banner.
@@ -427,6 +432,10 @@ public class AdsManager : MonoBehaviour {
 
 
 
+
+		if(Application.platform != RuntimePlatform.Android){
+			return;
+		}
 
 		// Pixels converted to dp: a 1080 px width at density 3.0 gives 360.
 		C_AdsDeviceInfo.iWDensity = getDensitySizePub(Screen.width);
