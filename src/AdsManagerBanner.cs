@@ -46,10 +46,13 @@ public class AdsManagerBanner : MonoBehaviour {
 			C_AdsDataBanner.bUseZucks = false;
 		}
 
-		// Adfuri has no else branch, so its flags keep their configured values when goAdfuri is
-		// null.
+		// Adfuri needs its object; without it the network gets rate 0 and bUse false.
 		if(C_AdsDataBanner.goAdfuri != null){
 			AdfuriPrepara();
+		}else{
+			C_AdsDataBanner.bPreparaAdfuri = false;
+			C_AdsDataBanner.iRateAdfuri = 0;
+			C_AdsDataBanner.bUseAdfuri = false;
 		}
 
 	}
@@ -288,7 +291,7 @@ public class AdsManagerBanner : MonoBehaviour {
 			if(randam <= C_AdsDataBanner.iRateNend - C_AdsDataBanner.iDispNumNend && C_AdsDataBanner.bUseNend){
 				C_AdsDataBanner.strNowAdn = "Nend";
 				C_AdsDataBanner.iDispNumNend++;
-			}else if(randam <= C_AdsDataBanner.iRateNend + C_AdsDataBanner.iRateAdfuri - (C_AdsDataBanner.iDispNumNend + C_AdsDataBanner.iDispNumAdfuri)){
+			}else if(randam <= C_AdsDataBanner.iRateNend + C_AdsDataBanner.iRateAdfuri - (C_AdsDataBanner.iDispNumNend + C_AdsDataBanner.iDispNumAdfuri) && C_AdsDataBanner.bUseAdfuri){
 				C_AdsDataBanner.strNowAdn = "Adfuri";
 				C_AdsDataBanner.iDispNumAdfuri++;
 			}else if(randam <= iRateAll && C_AdsDataBanner.bUseZucks){
