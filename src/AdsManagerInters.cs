@@ -108,9 +108,9 @@ public class AdsManagerInters : MonoBehaviour
 		goTmp = Instantiate (C_AdsDataInters.goAdfuri) as GameObject;
 		goTmp.name = "AdfurikunUtility";
 		DontDestroyOnLoad (goTmp);
+		C_AdsDataInters.auAdfuri = goTmp.GetComponent<AdfurikunUtility>();
 		goTmp = null;
 
-		C_AdsDataInters.auAdfuri = C_AdsDataInters.goAdfuri.GetComponent<AdfurikunUtility>();
 		if (C_AdsDataInters.auAdfuri == null) {
 			C_AdsDataInters.iRateAdfuri = 0;
 			C_AdsDataInters.bUseAdfuri  = false;
