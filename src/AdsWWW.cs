@@ -79,7 +79,7 @@ public class AdsWWW : MonoBehaviour {
 		bool bFileLoad = false;
 		
 		yield return StartCoroutine(ResponceCheckForTimeOutWWW(wwwVer, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-		if(null != wwwVer.error) {
+		if(!wwwVer.isDone || null != wwwVer.error) {
 			if(bDebugLog){
 				Debug.Log("Ver Connect Failded");
 			}
@@ -107,7 +107,7 @@ public class AdsWWW : MonoBehaviour {
 			}
 			www = new WWW("file://" + Application.temporaryCachePath + "/"+AdsManager.instance.C_AdsWWWInfo.Setting);
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-			if(null != www.error) {
+			if(!www.isDone || null != www.error) {
 				if(bDebugLog){
 					Debug.Log("Local Connect Failed");
 				}
@@ -130,7 +130,7 @@ public class AdsWWW : MonoBehaviour {
 			}
 			www = new WWW(AdsManager.instance.C_AdsWWWInfo.URL + AdsManager.instance.C_AdsWWWInfo.Setting);
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW(www, AdsManager.instance.C_AdsWWWInfo.fTimeOut));
-			if(null != www.error) {
+			if(!www.isDone || null != www.error) {
 				if(bDebugLog){
 					Debug.Log("Json Connect Failed");
 				}
@@ -145,20 +145,22 @@ public class AdsWWW : MonoBehaviour {
 				if(bDebugLog){
 					Debug.Log(strAdsParse);
 				}
-				if(AdsManager.instance.C_AdsWWWInfo.bModeDev){
+				if(wwwVer.isDone && null == wwwVer.error){
+					if(AdsManager.instance.C_AdsWWWInfo.bModeDev){
 #if UNITY_ANDROID
-					PlayerPrefs.SetInt("AdsVer_AndroidDev",int.Parse(wwwVer.text));
-					#elif UNITY_IPHONE
-					PlayerPrefs.SetInt("AdsVer_iOSDev",int.Parse(wwwVer.text));
+						PlayerPrefs.SetInt("AdsVer_AndroidDev",int.Parse(wwwVer.text));
+						#elif UNITY_IPHONE
+						PlayerPrefs.SetInt("AdsVer_iOSDev",int.Parse(wwwVer.text));
 #endif
-				}else{
+					}else{
 #if UNITY_ANDROID
-					PlayerPrefs.SetInt("AdsVer_AndroidPub",int.Parse(wwwVer.text));
-					#elif UNITY_IPHONE
-					PlayerPrefs.SetInt("AdsVer_iOSPub",int.Parse(wwwVer.text));
+						PlayerPrefs.SetInt("AdsVer_AndroidPub",int.Parse(wwwVer.text));
+						#elif UNITY_IPHONE
+						PlayerPrefs.SetInt("AdsVer_iOSPub",int.Parse(wwwVer.text));
 #endif
+					}
+					PlayerPrefs.Save();
 				}
-				PlayerPrefs.Save();
 
 			}
 		}
