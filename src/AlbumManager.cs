@@ -453,9 +453,17 @@ public class AlbumManager : MonoBehaviour
             {
                 uisLeftArrow.color = new Color32(255, 255, 255, 128);
                 boLeftArrow.enabled = false;
-                uisRightArrow.color = new Color32(255, 255, 255, 255);
-                bmRightArrow.strArrArg[1] = (iIndex + 1).ToString();
-                boRightArrow.enabled = true;
+                if (CharaAlbumManager.Data.isSaved(iIndex + 1))
+                {
+                    uisRightArrow.color = new Color32(255, 255, 255, 255);
+                    bmRightArrow.strArrArg[1] = (iIndex + 1).ToString();
+                    boRightArrow.enabled = true;
+                }
+                else
+                {
+                    uisRightArrow.color = new Color32(255, 255, 255, 128);
+                    boRightArrow.enabled = false;
+                }
             }
             else if (iIndex == CharaAlbumManager.Data.iRecordMax)
             {
