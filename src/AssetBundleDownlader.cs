@@ -84,7 +84,7 @@ public class AssetBundleDownlader : MonoBehaviour
 		yield return StartCoroutine(ResponceCheckForTimeOutWWW(wwwVer, 5f));
 		// If the version file cannot be read, an error dialog is shown and the app quits after 3
 		// seconds.
-		if( wwwVer.error != null ) {
+		if( !wwwVer.isDone || wwwVer.error != null ) {
 			Debug.Log(wwwVer.error);
 			version = 0;
 
