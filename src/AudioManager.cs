@@ -114,7 +114,7 @@ public class AudioManager : MonoBehaviour {
 		// IE_coroutine holds only the most recently started fade. Starting another fade replaces
 		// the reference.
 		if (IE_coroutine != null) {
-			StopCoroutine ("IE_EffectStopAudio");
+			StopCoroutine (IE_coroutine);
 			IE_coroutine = null;
 		}
 
@@ -466,6 +466,7 @@ public class AudioManager : MonoBehaviour {
 		// The source may have been destroyed while the fade was running.
 		if (null != AudioSourceType [IndexCount]) {
 			AudioSourceType [IndexCount].Stop ();
+			AudioSourceType [IndexCount].volume = fVol;
 		}
 		IE_coroutine = null;
 		yield break;
