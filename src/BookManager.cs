@@ -105,9 +105,9 @@ public class BookManager : MonoBehaviour
 		isRecord = true;
 		GameObject.FindGameObjectWithTag("BookPageTitle").GetComponent<UILabel>().text = "図鑑";
 		
-		// Row 0 of the table is skipped in this count; with 31 rows this gives (31-1)/3 = 10 lines
-		// of up to three thumbnails each.
-		iMaxLine = (charaInfo.GetLength(0)-1)/3;
+		// The last row of the table (END) is not a creature; the rest fill whole lines of up to
+		// three thumbnails, rounded up: with 31 rows this gives (31+1)/3 = 10 lines.
+		iMaxLine = (charaInfo.GetLength(0)+1)/3;
 		// Sized one larger so lines can be indexed from 1; slot 0 stays empty.
 		goLine = new GameObject[iMaxLine+1];
 		goTmp = Resources.Load("Record/Line") as GameObject;
@@ -120,9 +120,9 @@ public class BookManager : MonoBehaviour
 			goLine[i].transform.parent = goScrollObjs.transform;
 			goLine[i].transform.localScale = new Vector3(1.0f,1.0f,1.0f);
 			for(int j=1; j<=goLine[i].transform.childCount; j++) {
-				// Once every table row has a thumbnail, the remaining slots in the last line are
+				// Once every creature row has a thumbnail, the remaining slots in the last line are
 				// hidden.
-				if(countNum>charaInfo.GetLength(0)-1) {
+				if(countNum>charaInfo.GetLength(0)-2) {
 					goLine[i].transform.FindChild("Thumbnail"+j).gameObject.SetActive(false);
 				} else {
 					goThumb = goLine[i].transform.FindChild("Thumbnail"+j).gameObject;
@@ -475,9 +475,10 @@ public class BookManager : MonoBehaviour
 
 	public IEnumerator bookCharaTap(string[] strParam) {
 		// The special-move button is off while the tap animation runs, so the two cannot overlap.
+		bool bSpecialMoveBtnOn = boSpecialMoveBtn.enabled;
 		boSpecialMoveBtn.enabled = false;
 		yield return ccChara.StartCoroutine("bookCharaTap", strParam);
-		boSpecialMoveBtn.enabled = true;
+		boSpecialMoveBtn.enabled = bSpecialMoveBtnOn;
 		if(goFinger) {
 			Destroy(goFinger);
 			goFinger = null;
