@@ -142,8 +142,9 @@ public class CharaAlbumManager : MonoBehaviour
 	//アルバムを記録する
 	public void setCharaAlbum(int iRecordNo )
 	{
-		// Saves the pairs as "key$value" joined by ';', for example "Name$Ann;Gender$F". A key or
-		// value that contains ';' or '$' will not read back the same way.
+		// Saves the pairs as "key$value" joined by ';', for example "Name$Ann;Gender$F". A key
+		// that contains ';' or '$', or a value with a '$' after a ';', will not read back the same
+		// way.
 		string data = string.Join(";", CharaAlbumArr.paramerters.Select(p => {
 			return string.Format("{0}${1}", p.Key, p.Value.ToString()); }).ToArray());
 
@@ -162,11 +163,19 @@ public class CharaAlbumManager : MonoBehaviour
 		string data = PlayerPrefs.GetString("CharaAlbum"+iRecordNo);
 		
 		if(data.Length>0){
-			// Splits the saved string back into pairs. A duplicate key makes ToDictionary throw,
-			// and a part with no '$' makes p[1] throw.
-			CharaAlbumArr.paramerters = data.Split(';')
-											.Select(s => s.Split('$'))
-											.ToDictionary(p => p[0], p => p[1]);
+			// Splits the saved string back into pairs at the first '$'. A part with no '$' is
+			// joined back onto the previous value with ';', and a later duplicate key wins.
+			string lastKey = null;
+			foreach (string s in data.Split(';')) {
+				int iSep = s.IndexOf('$');
+				if (iSep < 0) {
+					if (lastKey != null)
+						CharaAlbumArr.paramerters[lastKey] += ";" + s;
+					continue;
+				}
+				lastKey = s.Substring(0, iSep);
+				CharaAlbumArr.paramerters[lastKey] = s.Substring(iSep + 1);
+			}
 		}
 		return CharaAlbumArr;
 	}
