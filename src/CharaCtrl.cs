@@ -1044,6 +1044,7 @@ public class CharaCtrl : MonoBehaviour {
 		uisChara.depth = im.goInterior[5].GetComponent<UISprite>().depth + 1;
 		
 		yield return new WaitForSeconds(fMoveTime + 0.3f);
+		coroutine = null;
 		uisaChara.enabled = false;
 		changeSprite("hip1");
 
@@ -1073,6 +1074,7 @@ public class CharaCtrl : MonoBehaviour {
 		isShit = false;
 
 		im.toiletColliderOnOff(true);
+		onOffCharaCollider(true);
 
 		if(isFoodCollierEnter) {
 			goEffect = MyLibrary.MyMethod.setInstantiate("Effect/EffectBikkuri");
@@ -3013,8 +3015,8 @@ public class CharaCtrl : MonoBehaviour {
 			im.goInterior[3].transform.FindChild("Body").gameObject.GetComponent<UISprite>().spriteName = "doods4_street2_2";
 		}
 
-		// This is checked only once, before the long wait. A fall during the wait skips the coin
-		// only if the tap came before this check.
+		// This is checked only once, before the long wait. A fall during the wait stops this
+		// coroutine, so no coin is paid after it.
 		if(!onRunningWheelTap) {
 			yield return new WaitForSeconds(Random.Range(8, 12));
 			changeSpriteAndPrefix("side", 10);
@@ -3142,6 +3144,7 @@ public class CharaCtrl : MonoBehaviour {
 	/// </summary>
 	private IEnumerator moveONInteriorWaterer() {
 		if(!im.goInterior[6] || im.DragComponent[6].getIsLongTap()) {
+			coroutine = null;
 			startMove();
 			yield break;
 		}
@@ -3199,7 +3202,7 @@ public class CharaCtrl : MonoBehaviour {
 		iSettingNum = 0;
 		for(int i = 1; i <= im.iMultiplNum; i++) {
 			if (im.bItnteriorSetMultiple[i] && System.Array.IndexOf(im.iActionEnable, i) >= 0) {
-				iSettingObj[iSettingNum] = im.iActionEnable[i];
+				iSettingObj[iSettingNum] = i;
 				++iSettingNum;
 			}
 		}
@@ -3214,6 +3217,7 @@ public class CharaCtrl : MonoBehaviour {
 		int iRandom = Random.Range(0, iSettingNum);
 		int	iObjNo = iSettingObj[iRandom];
 		if(im.DragComponentMultiple[iObjNo].getIsLongTap()) {
+			coroutine = null;
 			startMove();
 			yield break;
 		}
@@ -3221,6 +3225,7 @@ public class CharaCtrl : MonoBehaviour {
 
 		//移動範囲を超えていたらスキップ
 		if(im.goInteriorMultiple[iObjNo].transform.localPosition.y > im.floorMinMultiArr[iObjNo]) {
+			coroutine = null;
 			bOnMultiple = false;
 			startMove();
 			yield break;
@@ -3534,6 +3539,10 @@ public class CharaCtrl : MonoBehaviour {
 			tapOK = false;
 			iTapOnRunningWheel = 0;
 			StopCoroutine("moveONInterior4");
+			if(coroutine != null) {
+				StopCoroutine(coroutine);
+				coroutine = null;
+			}
 			if(CharaDataManager.Data.getCharaData ("iLove") > 0) {
 				CharaDataManager.Data.updateCharaParam(UserDataManager.Data.getNowChara(), "iLove", -1);
 			}
