@@ -909,7 +909,7 @@ public class CharaDataManager : MonoBehaviour {
 		}
 
 
-		if (iBaseStress <= gcGame.getStressLimit() && iManpukuNow == 0) { 
+		if (iBaseStress <= gcGame.getStressLimit() && iManpukuNow == 0 && charaParamData["ManpukuZero"].Length == 0) { 
 			updateCharaParam(UserDataManager.Data.getNowChara(),"ManpukuZero",NowDateTime.ToBinary().ToString());
 		}
 
