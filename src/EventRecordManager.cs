@@ -397,8 +397,8 @@ public class EventRecordManager : MonoBehaviour {							// 散歩イベント記
 				structEventIndex[i].uilBranchCondition2 = structEventIndex[i].goEventIndex.transform.FindChild("BranchGrid1/EventBranch2/Condition").gameObject.GetComponent<UILabel>();
 			}
 			structEventIndex[i].uilEventTitle.text = TextChange.Instance.getTextDetail ( gcGame.iEventRecordTextNo, index, ( i - 1) * 7 + 2 );
-			// "99" in a condition column means there is no condition. The label is only turned on
-			// here and never turned off again.
+			// "99" in a condition column means there is no condition. The label is turned on when
+			// there is a condition and turned off otherwise.
 			if( TextChange.Instance.getTextDetail ( gcGame.iEventRecordTextNo, index, ( i - 1) * 7 + 4 ) != "99" ){
 				if( UserDataManager.Data.chkEventShow( (iLocationNo + 1) + "_" + (iEventChildNo) + "_" + i + "_1" ) ){	// 枝に遷移したフラグ確認
 					structEventIndex[i].uilBranchCondition1.text = setCondition( index, (i -1) * 7 + 4, true );
@@ -406,6 +406,8 @@ public class EventRecordManager : MonoBehaviour {							// 散歩イベント記
 					structEventIndex[i].uilBranchCondition1.text = setCondition( index, (i -1) * 7 + 4, false );
 				}
 				structEventIndex[i].uilBranchCondition1.gameObject.SetActive( true );
+			}else{
+				structEventIndex[i].uilBranchCondition1.gameObject.SetActive( false );
 			}
 			if( UserDataManager.Data.chkEventShow( (iLocationNo + 1) + "_" + (iEventChildNo) + "_" + i + "_1" ) ){	// 枝に遷移したフラグ確認
 				structEventIndex[i].uilBranchName1.text = TextChange.Instance.getTextDetail ( gcGame.iEventRecordTextNo, index, ( i - 1) * 7 + 3 );
@@ -487,6 +489,8 @@ public class EventRecordManager : MonoBehaviour {							// 散歩イベント記
 					structEventIndex[i].uilBranchCondition2.text = setCondition( index, (i -1) * 7 + 7, false );
 				}
 				structEventIndex[i].uilBranchCondition2.gameObject.SetActive( true );
+			}else{
+				structEventIndex[i].uilBranchCondition2.gameObject.SetActive( false );
 			}
 		}
 		// This extra target applies only when the record row is 8, matching the extra count for
