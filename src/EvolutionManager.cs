@@ -1868,7 +1868,8 @@ public class EvolutionManager : LadyTalkManager
 		afterCharaNo = CharaDataManager.Data.charaParamData["No"];
 		DebugLogger.Log("iEvoChara :: " + iEvoChara);
 		// The encyclopedia slot is the row index in the info table, and bNewFlg only switches on
-		// the first time that slot is unlocked. Nothing in this method turns it off again.
+		// the first time that slot is unlocked. It is cleared before each check.
+		bNewFlg = false;
 		if(!UserDataManager.Data.getBookDataArr(iEvoChara))
 		{
 			UserDataManager.Data.setBookDataArr(iEvoChara, true);
