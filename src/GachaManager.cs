@@ -642,7 +642,7 @@ public class GachaManager : MonoBehaviour {
 			goGachaResult.transform.FindChild ("Item/ParticleKira2").gameObject.SetActive (true);
 		}
 		goGachaResult.transform.FindChild ("Title/Text").gameObject.GetComponent<UILabel> ().text 			= GachaMaster [iGetItem - 1, 4] + "が\r\n当たった！";
-		goGachaResult.transform.FindChild ("Item").gameObject.GetComponent<UISprite> ().spriteName 			= "button_" + GachaMaster [iGetItem - 1, 2] + "_" + GachaMaster [iGetItem - 1, 3];
+		goGachaResult.transform.FindChild ("Item").gameObject.GetComponent<UISprite> ().spriteName 			= "button_" + (GachaMaster [iGetItem - 1, 2] == "doods2" ? "goods2" : GachaMaster [iGetItem - 1, 2]) + "_" + GachaMaster [iGetItem - 1, 3];
 		goGachaResult.transform.FindChild ("Item/ItemBg").gameObject.GetComponent<UISprite> ().spriteName	= "rare_frame" + GachaMaster [iGetItem - 1, 5];
 		goGachaResult.transform.FindChild ("Item/Info/Name").gameObject.GetComponent<UILabel> ().text 		= GachaMaster [iGetItem - 1, 4];
 		goGachaResult.transform.FindChild ("Item/Info/Rare").gameObject.GetComponent<UISprite> ().spriteName= "rare_frame" + GachaMaster [iGetItem - 1, 5] + "_rare";
