@@ -3,6 +3,9 @@ using System.Collections;
 using MyLibrary;
 
 public partial class GameMainManager : GameMainPropertyManager {
+
+	private IEnumerator ieRecordFlip;
+	private IEnumerator ieAlbumFlip;
 	
 	// 各コンテンツの呼び出し
 	void callMainContents( string[] strArg )
@@ -321,7 +324,7 @@ public partial class GameMainManager : GameMainPropertyManager {
 			yield return new WaitForSeconds( moveTime + 0.4f );
 			
 			im.resetLayout();
-			goChara.SetActive( false );
+			if( goChara ){ goChara.SetActive( false ); }
 			goHand.SetActive( false );
 			iTween.MoveTo( goLayout, iTween.Hash("y", 0 , "easeType", "linear", "isLocal", true, "time", 0.7f ) );
 			iTween.MoveTo( goLayoutTitle, iTween.Hash("y", 565 , "easeType", "linear", "isLocal", true, "time", moveTime*0.9f ) );
@@ -344,9 +347,9 @@ public partial class GameMainManager : GameMainPropertyManager {
 			iTween.MoveTo( goHeaderBtns	, iTween.Hash("y", 0, "easeType", "linear", "isLocal", true, "time", 0.7f));
 			iTween.MoveTo( goFotterBtns	, iTween.Hash("y", 0, "easeType", "linear", "isLocal", true, "time", 0.7f, "onComplete", "returnEnd", "onCompletetarget", this.gameObject ) );
 
-			if( goFotterChara ){ iTween.MoveTo( goFotterChara, iTween.Hash("y", -725, "easeType", "linear", "isLocal", true, "time", 0.7f ) ); }
+			if( goFotterChara ){ iTween.MoveTo( goFotterChara, iTween.Hash("y", posFotterChara.y, "easeType", "linear", "isLocal", true, "time", 0.7f ) ); }
 
-			goChara.SetActive( true );
+			if( goChara ){ goChara.SetActive( true ); }
 			goHand.SetActive( true );
 			iTween.FadeTo( goHand, iTween.Hash("alpha", 0, "time", 0.8f, "delay", 0.8f ) );
 			// The hand object is destroyed 0.8 s later. The field is cleared at once, so a new
@@ -382,7 +385,8 @@ public partial class GameMainManager : GameMainPropertyManager {
 
 			sm							= goRecord.transform.FindChild("PageTurnOver").gameObject.GetComponent<ShaderManager>();
 			// The page-flip effect runs as its own coroutine on this object.
-			StartCoroutine( sm.chnageShaderFlip() );
+			ieRecordFlip				= sm.chnageShaderFlip();
+			StartCoroutine( ieRecordFlip );
 			
 			cultivateSceneOnOff( false );
 
@@ -390,7 +394,7 @@ public partial class GameMainManager : GameMainPropertyManager {
 			if( !UserDataManager.Data.chkSNSBonusDate() ){ goRecord.transform.FindChild("SNSBtn/CoinOK").gameObject.SetActive( false ); }
 		}else{ // 引き下げる
 			callGoBackDummy( 0.5f );
-			StopCoroutine( sm.chnageShaderFlip() );
+			if( ieRecordFlip != null ){ StopCoroutine( ieRecordFlip ); ieRecordFlip = null; }
 			
 			cultivateSceneOnOff( true );
 			
@@ -540,12 +544,13 @@ public partial class GameMainManager : GameMainPropertyManager {
 			goAlbumMain.name			= "Album";
 
 			sm							= goAlbumMain.transform.FindChild("PageTurnOver").gameObject.GetComponent<ShaderManager>();
-			StartCoroutine( sm.chnageShaderFlip() );
+			ieAlbumFlip					= sm.chnageShaderFlip();
+			StartCoroutine( ieAlbumFlip );
 			cultivateSceneOnOff( false );
 
 			if( !UserDataManager.Data.chkSNSBonusDate() ){ goAlbumMain.transform.FindChild("SNSBtn/CoinOK").gameObject.SetActive( false ); }
 		}else{ // 引き下げる
-			StopCoroutine( sm.chnageShaderFlip() );
+			if( ieAlbumFlip != null ){ StopCoroutine( ieAlbumFlip ); ieAlbumFlip = null; }
 			callGoBackDummy( 0.5f );
 			cultivateSceneOnOff( true );
 			
