@@ -71,9 +71,8 @@ public partial class GameMainManager : GameMainPropertyManager {
 		//当たり判定のスプライトを設定
 		goScratch[iObjNo].transform.FindChild("Image").gameObject.GetComponent<UISprite>().spriteName = loginBonusCSV[iScratchNo, 4];
 		goScratch[iObjNo].transform.FindChild("Image").gameObject.GetComponent<UISprite>().MakePixelPerfect();
-		// The winning row index is used as a list position here, so this removes the matching
-		// image only while no earlier row was skipped for an empty weight.
-		loginBonusImgList.RemoveAt(iScratchNo);
+		// The winning row's image is removed by value, so it cannot appear on another card.
+		loginBonusImgList.Remove(loginBonusCSV[iScratchNo, 4]);
 
 		// Stores today's date as yyyyMMdd, e.g. 2024-03-05 becomes "20240305".
 		UserDataManager.Data.updateUserData("iLoginDate", gcNT.Date.Year.ToString("0000") + gcNT.Date.Month.ToString("00") + gcNT.Date.Day.ToString("00")); 
