@@ -1310,6 +1310,9 @@ public class InteriorManager : MonoBehaviour {
 									"*" + strArg[1] + "@" + x.ToString() + "@" + y.ToString(),string.Empty);
 			paramSplit =  interiorParamData["iInterior" + strArg[0]].Split('*');
 			
+			if(objNoInt == iHamTvNo && goInteriorMultiple[objNoInt] && AdsManager.instance.goNendAdNative && AdsManager.instance.goNendAdNative.transform.parent == goInteriorMultiple[objNoInt].transform){
+				AdsManager.instance.goNendAdNative.transform.parent = null;
+			}
 			UnityEngine.Object.Destroy(goInteriorMultiple[objNoInt]);
 			goInteriorMultiple[objNoInt] = null;
 			bItnteriorSetMultiple[objNoInt] = false;
@@ -1652,7 +1655,10 @@ public class InteriorManager : MonoBehaviour {
 			
 			iAccessoryTapNum = 0;
 			
-			// Each coin takes the next slot of a 5-slot array. The index is not wrapped here.
+			// Each coin takes the next slot of a 5-slot array. The index wraps to 0 at the end.
+			if(iCoinApperNumForAccessary >= goCoinForAccessary.Length){
+				iCoinApperNumForAccessary = 0;
+			}
 			goCoinForAccessary[iCoinApperNumForAccessary] = MyLibrary.MyMethod.setInstantiate("Common/CoinDrop");
 			MyLibrary.MyMethod.setParrent(ref goCoinForAccessary[iCoinApperNumForAccessary], ref goInteriorMultiple[iBanyanNo], Vector3.one, Vector3.zero, "None");
 			goCoinForAccessary[iCoinApperNumForAccessary].GetComponent<BtnMng>().strArrArg[0] = iCoinApperNumForAccessary.ToString();
@@ -1690,6 +1696,9 @@ public class InteriorManager : MonoBehaviour {
 			
 			// TV coins use the same array as decoration coins but their own counter, so the two
 			// can land on the same slot.
+			if(iCoinApperNumForTV >= goCoinForAccessary.Length){
+				iCoinApperNumForTV = 0;
+			}
 			goCoinForAccessary[iCoinApperNumForTV] = MyLibrary.MyMethod.setInstantiate("Common/CoinDrop");
 			MyLibrary.MyMethod.setParrent(ref goCoinForAccessary[iCoinApperNumForTV], ref goInteriorMultiple[iHamTvNo], Vector3.one, Vector3.zero, "None");
 			goCoinForAccessary[iCoinApperNumForTV].GetComponent<BtnMng>().strArrArg[0] = iCoinApperNumForTV.ToString();
@@ -1759,7 +1768,7 @@ public class InteriorManager : MonoBehaviour {
 			return;
 		}
 		if(UserDataManager.Data.UserDataArr["iShit" + UserDataManager.Data.getNowChara()] == string.Empty || UserDataManager.Data.UserDataArr["iShit" + UserDataManager.Data.getNowChara()].Length == 0){
-			UserDataManager.Data.UserDataArr["nextShit" + UserDataManager.Data.getNowChara()] = "0";
+			UserDataManager.Data.UserDataArr["iShit" + UserDataManager.Data.getNowChara()] = "0";
 		}
 		iNowShit = int.Parse(UserDataManager.Data.UserDataArr["iShit" + UserDataManager.Data.getNowChara()]);
 		int iOldShit = iNowShit;
@@ -2014,8 +2023,8 @@ public class InteriorManager : MonoBehaviour {
 	void tapShit(string[] strArg){
 		int iIndex = int.Parse(strArg[0]);
 		goShit[iIndex].GetComponent<BoxCollider>().enabled = false;
-		// Dropping coins reuse a ring of 15 slots. The index wraps to 0 only before a tap, so one
-		// tap's 3 coins may run past the end if the index starts at 13 or 14.
+		// Dropping coins reuse a ring of 15 slots. The index wraps to 0 whenever it reaches the
+		// end.
 		if(iCoinApperNum >= goCoinForShit.Length){
 			iCoinApperNum = 0;
 		}
@@ -2028,6 +2037,9 @@ public class InteriorManager : MonoBehaviour {
 		}
 		float x =0;
 		for (int i = 0; i < iLoopNum; i++) {
+			if(iCoinApperNum >= goCoinForShit.Length){
+				iCoinApperNum = 0;
+			}
 			goCoinForShit[iCoinApperNum] = MyLibrary.MyMethod.setInstantiate("Common/CoinDrop");
 			MyLibrary.MyMethod.setParrent(ref goCoinForShit[iCoinApperNum], ref goInterior[5], Vector3.one, goShit[iIndex].transform.localPosition, "None");
 			goCoinForShit[iCoinApperNum].GetComponent<BtnMng>().strArrArg[0] = iCoinApperNum.ToString();
