@@ -42,7 +42,7 @@ public class LibCsvParser : MonoBehaviour {
       string[,] outputGrid = new string[lines.Length-1,data_column-1];
         for (int y = 0; y < lines.Length-1; y++) {
           string[] row_values = LibCsvParser.SplitCsvLine (lines[y]);
-          for (int x = 0; x < row_values.Length-1; x++) {
+          for (int x = 0; x < Mathf.Min (row_values.Length, data_column)-1; x++) {
               outputGrid [y, x] = row_values [x];
               // ここではちゃんと2次元目を指定してあげないと動いてくれない
               outputGrid [y, x] = outputGrid [y, x].Replace ("\"\"", "\"");
