@@ -651,9 +651,11 @@ public class MiniGameManager : MonoBehaviour {
 		// showResult sets.
 		if (IsInvoking ("stopHappyChara1")) {
 			CancelInvoke ("stopHappyChara1");
+			this.isTap1 = false;
 		}
 		if (IsInvoking ("stopHappyChara2")) {
 			CancelInvoke ("stopHappyChara2");
+			this.isTap2 = false;
 		}
 
 		allStopHappy ();
