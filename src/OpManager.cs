@@ -440,6 +440,7 @@ public class OpManager : MonoBehaviour {
 		GameObject.FindWithTag("Manager").GetComponent<EvolutionManager>().setMasterText("sister");
 		// Row 63 is the line the conversation resumes at after returning from the C type confirm.
 		index = 63;
+		TextChange.Instance.setTextIndex(62);
 		TextChange.Instance.setEndColliderOff(true);
 		TextChange.Instance.setBoTextBg(false);
 		StartCoroutine("manageTalk",0);
