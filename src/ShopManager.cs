@@ -308,9 +308,12 @@ public class ShopManager : MonoBehaviour {
 			AdsManager.instance.Set_AdsView(0);
 			AdsManager.instance.ctrlShowBanner(1,false);
 			gcGame.setNativeAD(false);
-			// Unlike the other cases, this index is not null-checked, so the item tab has to be
-			// showing when ad removal is granted.
-			goShopItem[iItemNo].GetComponent<BoxCollider>().enabled = false;
+			// The shop item is only updated when the item tab is showing it.
+			bool bAdItemShown = iItemNo < goShopItem.Length && goShopItem[iItemNo] != null
+				&& goShopItem[iItemNo].transform.parent == goItemShop.transform;
+			if(bAdItemShown){
+				goShopItem[iItemNo].GetComponent<BoxCollider>().enabled = false;
+			}
 			gcGame.controlItemGet(new string[1]{"1"});
 			gcGame.uisItemGet.spriteName = "item_freedom";
 			gcGame.uisItemGet.MakePixelPerfect();
@@ -318,9 +321,11 @@ public class ShopManager : MonoBehaviour {
 			gcGame.uilDescription.text =  MyLibrary_CSVLoad.MyCSVLoad._TextReplacement(ItemShopMaster[iNum,1], '@');
 			gcGame.bmItemGet.strFuncName = "controlItemGet";
 			gcGame.bmItemGet.strArrArg = new string[1]{"0"};
-			goShopItem[iItemNo].transform.FindChild("Buy").gameObject.SetActive(true);
-			goShopItem[iItemNo].transform.FindChild("Buy").gameObject.GetComponent<UISprite>().color = new Color32(255,255,255,0);
-			TweenAlpha.Begin (goShopItem[iItemNo].transform.FindChild("Buy").gameObject, 1.0f,1);
+			if(bAdItemShown){
+				goShopItem[iItemNo].transform.FindChild("Buy").gameObject.SetActive(true);
+				goShopItem[iItemNo].transform.FindChild("Buy").gameObject.GetComponent<UISprite>().color = new Color32(255,255,255,0);
+				TweenAlpha.Begin (goShopItem[iItemNo].transform.FindChild("Buy").gameObject, 1.0f,1);
+			}
 			break;
 		case 5:
 			if(goShopItem[0]!=null){
