@@ -552,7 +552,7 @@ public class TextChange : MonoBehaviour
 		{
 			// Writes the substituted name back into textArray, so later reads of this line already
 			// contain it.
-			textArray[iTextIndex] = textArray[iTextIndex].Replace("【ハムスター名】",CharaDataManager.Data.charaParamData["Name"]);
+			textArray[iTextIndex] = textArray[iTextIndex].Replace("【ハムスター名】",CharaDataManager.Data.charaParamData["Name"]).Replace("【□□",CharaDataManager.Data.charaParamData["Name"]);
 			if(uilTextObj.text != MyCSVLoad._TextReplacement(textArray[iTextIndex] ,'@'))
 				uilTextObj.text = MyCSVLoad._TextReplacement(textArray[iTextIndex] ,'@');
 		}else{
