@@ -593,7 +593,7 @@ public class UserDataManager : MonoBehaviour {
 		// yyyyMMdd, e.g. year 2 → "0002" padding. As an int, this number sorts in calendar order,
 		// which the comparison in chkLoginDate relies on.
 		string strDate = gcNT.Date.Year.ToString("0000") + gcNT.Date.Month.ToString("00") + gcNT.Date.Day.ToString("00");
-		updateUserData("LoginDate", strDate);
+		updateUserData("iLoginDate", strDate);
 	}
 
 	public bool chkLoginDate() {
@@ -623,8 +623,11 @@ public class UserDataManager : MonoBehaviour {
 			setSpecialMoveDataArr();
 
 		} else {
-			// The stored array replaces the one allocated in Awake, along with its length.
+			// The stored array replaces the one allocated in Awake, grown to iCharaKind when shorter.
 			bSpecialMoveDataArr = PlayerPrefsX.GetBoolArray("bSpecialMoveDataArr");
+			if (bSpecialMoveDataArr.Length < gcGame.iCharaKind) {
+				Array.Resize(ref bSpecialMoveDataArr, gcGame.iCharaKind);
+			}
 		}
 		return bSpecialMoveDataArr;
 	}
@@ -653,6 +656,9 @@ public class UserDataManager : MonoBehaviour {
 
 		} else {
 			bBookDataArr = PlayerPrefsX.GetBoolArray("bBookDataArr");
+			if (bBookDataArr.Length < gcGame.iCharaKind) {
+				Array.Resize(ref bBookDataArr, gcGame.iCharaKind);
+			}
 		}
 		return bBookDataArr;
 	}
@@ -711,6 +717,9 @@ public class UserDataManager : MonoBehaviour {
 
 		} else {
 			bHintDataArr = PlayerPrefsX.GetBoolArray("bHintDataArr");
+			if (bHintDataArr.Length < gcGame.iCharaKind) {
+				Array.Resize(ref bHintDataArr, gcGame.iCharaKind);
+			}
 		}
 		return bHintDataArr;
 	}
@@ -777,7 +786,8 @@ public class UserDataManager : MonoBehaviour {
 
 		for (int i = 0; i < EventShowArr.Length; i++) {
 			if (EventShowArr[i] == (eventNo + "_0")) {
-				EventShow = EventShow.Replace((eventNo + "_0"), (eventNo + "_1"));
+				EventShowArr[i] = eventNo + "_1";
+				EventShow = string.Join(":", EventShowArr);
 				setEventShow();
 			}
 		}
