@@ -42,7 +42,10 @@ public class AlbumTests {
 		Assert.Equal("ハム", Label(manager.goScrollObjs, "AlbumPage0/Thumbnail1/Name"));
 
 		album.SendMessage("controlAlbumDetail", new[] { "1", "1" });
-		Assert.Equal("ハム", Label(GameObject.Find("AlbumDetail(Clone)"), "PageBg/CharaInfo/Name"));
+		GameObject detail = GameObject.Find("AlbumDetail(Clone)");
+		Assert.Equal("ハム", Label(detail, "PageBg/CharaInfo/Name"));
+		// The only photo has no next one to browse to.
+		Assert.False(detail.transform.Find("RightArrow").GetComponent<BoxCollider>().enabled);
 		album.SendMessage("controlAlbumDetail", new[] { "0" });
 		GameRun.Steps(1f);
 

@@ -58,6 +58,26 @@ public class CareTests {
 	}
 
 	[Fact]
+	public void AfterATripUpToTheToiletThePetWalksOn() {
+		GameRun.StartPastTutorial();
+		GameMainManager game = Game();
+		CharaCtrl pet = game.ccChara;
+		pet.iDebugLotteryMove = 1;	// walks only
+		Assert.True(GameRun.StepUntil(() => !pet.bTapMove));
+		iTween.Stop(pet.gameObject);
+		pet.transform.SetLocalPositionY(game.GetComponent<InteriorManager>().goInterior[5].transform.localPosition.y - 100f);
+		// The dropping time has come: InteriorManager sends the pet to the toilet this way.
+		pet.StartCoroutine("goToToilet");
+		Assert.True(pet.isShit);
+		Assert.True(GameRun.StepUntil(() => !pet.isShit));
+		GameRun.Steps(10f);
+		Vector3 before = pet.transform.localPosition;
+		GameRun.Steps(10f);
+		Assert.NotEqual(before, pet.transform.localPosition);
+		GameRun.NoErrors();
+	}
+
+	[Fact]
 	public void StatusPanelShowsTheCharactersValues() {
 		GameRun.StartPastTutorial();
 		CharaDataManager.Data.updateCharaParam(1, "iPhys", "12");

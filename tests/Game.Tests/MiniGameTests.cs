@@ -58,6 +58,18 @@ public class MiniGameTests {
 	}
 
 	[Fact]
+	public void APetTappedRightBeforeAGuessCanBeTappedAgain() {
+		Random.InitState(7);
+		EnterMiniGame(0);
+		mng.SendMessage("tapChara", new[] { "1" });
+		PlayUntil(true);
+		int strokes = AudioController.playedEffects.FindAll(e => e.audioID == "SE_stroke").Count;
+		mng.SendMessage("tapChara", new[] { "1" });
+		Assert.Equal(strokes + 1, AudioController.playedEffects.FindAll(e => e.audioID == "SE_stroke").Count);
+		GameRun.NoErrors();
+	}
+
+	[Fact]
 	public void AWrongGuessBreaksTheCombo() {
 		Random.InitState(3);
 		EnterMiniGame(4);

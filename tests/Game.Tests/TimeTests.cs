@@ -23,6 +23,18 @@ public class TimeTests {
 	}
 
 	[Fact]
+	public void HungerStressCountsFromWhenFullnessFirstReachedZero() {
+		string save = GameRun.StartPastTutorial();
+		string zero = HoursAgo(0.5);
+		CharaDataManager.Data.updateCharaParamMulti(1, new[] { "iManpuku", "ManpukuZero" }, new[] { "0", zero });
+		GameRun.Reopen(save);
+		GameRun.Steps(10f);
+		// Checks within the hour keep the time it reached zero, so the hour still comes.
+		Assert.Equal(zero, CharaDataManager.Data.getCharaDataStr("ManpukuZero"));
+		GameRun.NoErrors();
+	}
+
+	[Fact]
 	public void LivesRefillEveryTwoHoursUpToTheMaximum() {
 		GameRun.StartPastTutorial();
 		UserDataManager.Data.setUserDataMulti(new[] { "iEventLife", "EventLifeTime" }, new[] { "0", HoursAgo(3) });
@@ -69,6 +81,13 @@ public class TimeTests {
 		Assert.True(GameRun.StepUntil(() => !em.getEvol()));
 		GameRun.Steps(1f);
 		Assert.Equal("CharaA2_1(Clone)", game.goChara.name);
+
+		// The next growth, to a kind already in the encyclopedia, ends without its page.
+		for (int i = 0; i < game.iCharaKind; i++) UserDataManager.Data.setBookDataArr(i, true);
+		CharaDataManager.Data.updateCharaParam(1, "evol", (DateTime.Now - TimeSpan.FromHours(1)).ToString());
+		Assert.True(GameRun.StepUntil(() => em.getEvol(), 60f));
+		Assert.True(GameRun.StepUntil(() => !em.getEvol(), 60f));
+		Assert.Equal("2", CharaDataManager.Data.getCharaDataStr("iEvol"));
 		GameRun.NoErrors();
 	}
 
