@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 4: the tutorial (GameMainManager.8) that follows the opening in MainScene.
+// The tutorial (GameMainManager.LoginBonusAndTutorial) that follows the opening in MainScene.
 public class TutorialTests {
 	[Fact]
 	public void EachStepShowsItsRowAndTheEndSavesTheTimesAndOffersTheLoginBonus() {
