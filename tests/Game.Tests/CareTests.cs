@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: caring in the room (food, hearts, droppings to coins, status panel, room switch).</summary>
+/// <summary>Caring in the room (food, hearts, droppings to coins, status panel, room switch).</summary>
 public class CareTests {
 	static GameMainManager Game() { return GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>(); }
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 17: the lady's screen (LadyTalkManager): top talk, sister talk, help, goodbye, matchmaking; the ED talk after a
+// The lady's screen (LadyTalkManager): top talk, sister talk, help, goodbye, matchmaking; the ED talk after a
 // lifespan end (EvolutionManager, preManageTalkED); the hamster TV (InteriorManager).
 public class LadyTalkTests {
 	static string Cell(string bundle, string file, int r, int c) {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 12: the room's interior layout.</summary>
+/// <summary>The room's interior layout.</summary>
 public class LayoutTests {
 	[Fact]
 	public void AnOwnedGoodIsPlacedAndTheLayoutSaved() {

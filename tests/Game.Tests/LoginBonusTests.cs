@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 7: the login bonus scratch.</summary>
+/// <summary>The login bonus scratch.</summary>
 public class LoginBonusTests {
 	static GameMainManager Game() { return GameObject.FindGameObjectWithTag("Manager").GetComponent<GameMainManager>(); }
 

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Job 3: the opening talk (OpScene, OpManager) and naming the pet; the rename (nameEdit) in MainScene.
+// The opening talk (OpScene, OpManager) and naming the pet; the rename (nameEdit) in MainScene.
 public class OpeningTests {
 	static readonly string OpCsv = Path.Combine(GameRun.Root, "AssetServer/Android/opcsv/assets/text");
 

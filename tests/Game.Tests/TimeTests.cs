@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 6: time passing, driven by older times in the save and the player loop's clock.</summary>
+/// <summary>Time passing, driven by older times in the save and the player loop's clock.</summary>
 public class TimeTests {
 	static string HoursAgo(double hours) { return (DateTime.Now - TimeSpan.FromHours(hours)).ToBinary().ToString(); }
 
