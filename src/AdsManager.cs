@@ -68,7 +68,7 @@ public class AdsManager : MonoBehaviour {
     /// </summary>
     public void Set_AdsView(int View)
     {
-        if (View == (int)(0))
+        if (View == 0)
         {
             AdsViewFlg = false;
         }

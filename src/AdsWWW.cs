@@ -171,7 +171,7 @@ public class AdsWWW : MonoBehaviour {
 		for(int i =0 ; i < adsList.Count;i++){
 			switch (adsList[i].adType) {
 			case "banner":
-				iNum = (int)((long)adsList[i].number);
+				iNum = adsList[i].number;
 				if(iNum <= AdsManager.instance.iBannerNumInspector){
 					Debug.Log ("C_adsData.iRateNend:: "+adsList[i].rateNend);
 					Debug.Log ("C_adsData.iRateZucks:: "+adsList[i].rateZucks);
