@@ -1085,7 +1085,6 @@ public class CharaCtrl : MonoBehaviour {
 		} else if(gcGame.getGivingFood()) {
 			StartCoroutine("discoverFood");
 		} else {
-			onOffCharaCollider(true);
 			startMove();
 		}
 	}

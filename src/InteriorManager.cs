@@ -2023,12 +2023,6 @@ public class InteriorManager : MonoBehaviour {
 	void tapShit(string[] strArg){
 		int iIndex = int.Parse(strArg[0]);
 		goShit[iIndex].GetComponent<BoxCollider>().enabled = false;
-		// Dropping coins reuse a ring of 15 slots. The index wraps to 0 whenever it reaches the
-		// end.
-		if(iCoinApperNum >= goCoinForShit.Length){
-			iCoinApperNum = 0;
-		}
-		
 		int iLoopNum = 1;
 		// A rare dropping drops 3 coins instead of 1 and takes one off the saved rare count.
 		if(isRareShit[iIndex]){
@@ -2037,6 +2031,8 @@ public class InteriorManager : MonoBehaviour {
 		}
 		float x =0;
 		for (int i = 0; i < iLoopNum; i++) {
+			// Dropping coins reuse a ring of 15 slots. The index wraps to 0 whenever it reaches the
+			// end.
 			if(iCoinApperNum >= goCoinForShit.Length){
 				iCoinApperNum = 0;
 			}
