@@ -888,6 +888,10 @@ public partial class GameMainManager : GameMainPropertyManager
             if (UserDataManager.Data.getUserMoney() < int.Parse(TextChange.Instance.getTextDetail(iFoodTextIndex, iGiveFoodNo, 5)))
             {
                 changeCommonText("ハムコインが不足しています。", true);
+                if (goOverCollider)
+                {
+                    goOverCollider.SetActive(false);
+                }
                 return;
             }
         }

@@ -122,14 +122,21 @@ public class SocialManager : MonoBehaviour
 			// frame.
 			yield return new WaitForEndOfFrame();
 			//ScreenShot功保存(Undroid上だと保存出来ない)
+			// The previous share's picture is removed first, so only this capture can be shared.
+			System.IO.File.Delete (Application.persistentDataPath + "/" + StrSSFileName);
 			Application.CaptureScreenshot (StrSSFileName,1);
 			yield return new WaitForEndOfFrame();
 
-			// The capture goes to persistentDataPath under a fixed name, so each share overwrites
-			// the same file.
+			// The capture goes to persistentDataPath under a fixed name and may be written after
+			// this frame, so the share waits up to 10 seconds for the file and goes ahead only if
+			// it is there.
 			m_stPicPath = Application.persistentDataPath + "/" + StrSSFileName;
 			yield return null;
-			file_Check = true;
+			float fCaptureTime = Time.time;
+			while (!System.IO.File.Exists (m_stPicPath) && Time.time - fCaptureTime < 10f) {
+				yield return null;
+			}
+			file_Check = System.IO.File.Exists (m_stPicPath);
 		}else{
 			//SNSで共有する画像名を指定し、パスを取得
 			string Path="file://"+Application.dataPath+"/StreamingAssets/" + m_stPicPath;
