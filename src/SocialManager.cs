@@ -122,15 +122,15 @@ public class SocialManager : MonoBehaviour
 			// frame.
 			yield return new WaitForEndOfFrame();
 			//ScreenShot功保存(Undroid上だと保存出来ない)
-			// The previous share's picture is removed first, so only this capture can be shared.
-			System.IO.File.Delete (Application.persistentDataPath + "/" + StrSSFileName);
+			// The capture goes to persistentDataPath under a fixed name. The previous share's
+			// picture is removed first, so only this capture can be shared.
+			m_stPicPath = Application.persistentDataPath + "/" + StrSSFileName;
+			System.IO.File.Delete (m_stPicPath);
 			Application.CaptureScreenshot (StrSSFileName,1);
 			yield return new WaitForEndOfFrame();
 
-			// The capture goes to persistentDataPath under a fixed name and may be written after
-			// this frame, so the share waits up to 10 seconds for the file and goes ahead only if
-			// it is there.
-			m_stPicPath = Application.persistentDataPath + "/" + StrSSFileName;
+			// The capture may be written after this frame, so the share waits up to 10 seconds
+			// for the file and goes ahead only if it is there.
 			yield return null;
 			float fCaptureTime = Time.time;
 			while (!System.IO.File.Exists (m_stPicPath) && Time.time - fCaptureTime < 10f) {
